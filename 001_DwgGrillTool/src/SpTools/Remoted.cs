@@ -26,7 +26,7 @@ namespace SpTools
                 // plus a 17-digit millisecond timestamp.
                 dictionary["name"] = "channel2" + DateTime.Now.ToString("yyyyMMddHHmmssfff");
                 IpcChannel chnnel = new IpcChannel(dictionary, null, null);
-                ChannelServices.RegisterChannel(chnnel, true);
+                ChannelServices.RegisterChannel(chnnel, Type.GetType("Mono.Runtime") == null); // mono cannot secure an IpcChannel
 
                 string spChannel = "";
                 // The quotation application publishes its IPC port name under the current user's
@@ -67,7 +67,7 @@ namespace SpTools
                 IDictionary dictionary = new Hashtable();
                 dictionary["name"] = "channel2" + DateTime.Now.ToString("yyyyMMddHHmmssfff");
                 IpcChannel chnnel = new IpcChannel(dictionary, null, null);
-                ChannelServices.RegisterChannel(chnnel, true);
+                ChannelServices.RegisterChannel(chnnel, Type.GetType("Mono.Runtime") == null); // mono cannot secure an IpcChannel
 
                 string spChannel = "";
                 Microsoft.Win32.RegistryKey Key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey("Software\\Microsoft\\SuperProduct", true);
