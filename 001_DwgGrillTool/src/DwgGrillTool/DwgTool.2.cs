@@ -165,7 +165,7 @@ namespace DwgGrillTool
                                         if (type == null || type == "")
                                         {
 
-                                            sql = "INSERT INTO LSP_T_ProjectElementXml(ProductID,ProjectID,ClassName,Macth,ProjectCount,ClassID,FactoryName,ElementName,Type,PublishPrice,CalculatePrice,BuyPrice,UnitName,UserPrice,PeriodName,ClassI_D)";
+                                            sql = "INSERT INTO LSP_T_ProjectElementXml(ProductID,ProjectID,ClassName,Macth,ProjectCount,ClassID,FactoryName,ElementName,Type,PublishPrice,CalculatePrice,BuyPrice,UnitName,UserPrice,PeriodName,Class_ID)";
                                             sql += "VALUES(" + ProductID + "," + ProjectID + ",'','" + Macth + "','" + num + "'," + MatchIndex + ",NULL,'','',NULL,NULL,NULL,NULL,NULL,''," + ClassId + ")";
 
                                         }
