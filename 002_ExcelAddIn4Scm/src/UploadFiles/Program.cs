@@ -220,7 +220,7 @@ namespace UploadFiles
             IDictionary _props = new Hashtable();
             _props["portName"] = "ExUploadFilesChannel";
             IpcChannel ch = new IpcChannel(_props, _binaryClientProvider, _binaryServerProvider);
-            ChannelServices.RegisterChannel(ch, true);
+            ChannelServices.RegisterChannel(ch, Type.GetType("Mono.Runtime") == null); // mono cannot secure an IpcChannel
 
             RemoteObj = new RemoteObject();
             RemotingServices.Marshal(RemoteObj, "RemoteObject.rem", typeof(RemoteObject));

@@ -325,7 +325,7 @@ namespace ExcelAddIn4Scm.Common
                     case CellType.Numeric:
                         if (DateUtil.IsCellDateFormatted(cell))
                         {
-                            DateTime time = cell.DateCellValue;
+                            DateTime time = cell.DateCellValue.Value;
                             value = DateTime.Parse(time.ToString()).ToString("yyyy-MM-dd");
                         }
                         else
