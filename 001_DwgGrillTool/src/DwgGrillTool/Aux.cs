@@ -1,12 +1,9 @@
 using System;
-using Teigha;
 using Teigha.Runtime;
 using Teigha.Geometry;
 using Teigha.GraphicsInterface;
 using Teigha.DatabaseServices;
 using Teigha.GraphicsSystem;
-using Teigha.BoundaryRepresentation;
-using Teigha.Colors;
 namespace DwgGrillTool
 {
 	internal class Aux

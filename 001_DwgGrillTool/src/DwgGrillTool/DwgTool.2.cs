@@ -352,9 +352,9 @@ namespace DwgGrillTool
                     //测试鼠标位于窗体四边，将鼠标消息设置为下列之一 
                     //HTLEFT, HTRIGHT, HTTOP, HTTOPLEFT, HTTOPRIGHT, 
                     //HTBOTTOM, HTBOTTOMLEFT, HTBOTTOMRIGHT，具体值请参考MSDN 
-                    if (point.X <= 5) { if (point.Y <= 5) m.Result = (IntPtr)Fenvolin_HTTOPLEFT; else if (point.Y >= ClientSize.Height - 5) m.Result = (IntPtr)16; else m.Result = (IntPtr)Fenvolin_HTLEFT; }
-                    else if (point.X >= ClientSize.Width - 5) { if (point.Y <= 5) m.Result = (IntPtr)Fenvolin_HTTOPRIGHT; else if (point.Y >= ClientSize.Height - 5) m.Result = (IntPtr)Fenvolin_HTBOTTOMRIGHT; else m.Result = (IntPtr)Fenvolin_HTRIGHT; }
-                    else { if (point.Y <= 5) m.Result = (IntPtr)Fenvolin_HTTOP; else if (point.Y >= ClientSize.Height - 5) m.Result = (IntPtr)Fenvolin_HTBOTTOM; }               
+                    if (point.X <= 5) { if (point.Y <= 5) m.Result = (IntPtr)Guying_HTTOPLEFT; else if (point.Y >= ClientSize.Height - 5) m.Result = (IntPtr)16; else m.Result = (IntPtr)Guying_HTLEFT; }
+                    else if (point.X >= ClientSize.Width - 5) { if (point.Y <= 5) m.Result = (IntPtr)Guying_HTTOPRIGHT; else if (point.Y >= ClientSize.Height - 5) m.Result = (IntPtr)Guying_HTBOTTOMRIGHT; else m.Result = (IntPtr)Guying_HTRIGHT; }
+                    else { if (point.Y <= 5) m.Result = (IntPtr)Guying_HTTOP; else if (point.Y >= ClientSize.Height - 5) m.Result = (IntPtr)Guying_HTBOTTOM; }               
             }
             return;
         }

@@ -19,7 +19,6 @@ using Microsoft.Win32; //注册表操作空间
 using log4net;
 
 using Teigha.DatabaseServices;
-using Teigha.BoundaryRepresentation;
 using TTexception = Teigha.Runtime.Exception;
 
 namespace DwgGrillTool

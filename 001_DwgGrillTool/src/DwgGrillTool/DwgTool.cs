@@ -189,11 +189,11 @@ namespace DwgGrillTool
                 // negative offset, zooming, then dollying back keeps the point under the cursor
                 // fixed, so the zoom centres on the mouse and not on the panel centre.
                 mx = e.X - mx; my = e.Y - my;
-                dolly(v, -mx, -my);
+                dollyEx(v, -mx, -my);
                 // Each wheel notch scales the view by 1/0.9 (about 1.11) to zoom in or by 0.9 to
                 // zoom out, so two notches in then two out return to the same scale.
                 v.Zoom(e.Delta > 0 ? 1.0 / 0.9 : 0.9);
-                dolly(v, mx, my);
+                dollyEx(v, mx, my);
                 paintPanel1();
             }
             finally

@@ -1,6 +1,3 @@
-using DXHANDEL;
-using Dz.Yc.Results;
-using GzBom;
 using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
 using NPOI.XSSF.UserModel;

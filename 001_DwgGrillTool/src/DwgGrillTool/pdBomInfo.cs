@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Teigha;
 using Teigha.Runtime;
 using Teigha.Geometry;
 using Teigha.GraphicsInterface;

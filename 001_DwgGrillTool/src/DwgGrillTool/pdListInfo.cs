@@ -1,5 +1,4 @@
 using System;
-using Teigha;
 using Teigha.Runtime;
 using Teigha.Geometry;
 using Teigha.GraphicsInterface;

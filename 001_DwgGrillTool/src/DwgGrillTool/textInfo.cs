@@ -1,4 +1,3 @@
-using Teigha;
 using Teigha.Runtime;
 using Teigha.Geometry;
 using Teigha.GraphicsInterface;
