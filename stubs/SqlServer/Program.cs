@@ -265,7 +265,7 @@ namespace SqlServerStandIn
                 {
                     Log("error: " + e.Message);
                     w = new TokenWriter();
-                    w.Error(e.Message.Replace("\r", " ").Replace("\n", " "));
+                    w.Error(Regex.Replace(e.Message, @"\s+", " "));
                     w.Bytes(Done(0xFD, 0x02, 0, 0));
                 }
             }
