@@ -1,4 +1,4 @@
-// Stand-in for the quotation application (ExWinner) that SpTools.Remoted calls: publishes its IPC
+// Stand-in for the quotation application that SpTools.Remoted calls: publishes its IPC
 // port name in the registry, serves ExWinnerRemoteObject.rem (RemoteObj.IRemoteObject) and prints
 // each DataSet it receives. Runs until Enter or the end of stdin; started with `nosheet` it reports
 // that no sheet is open.
@@ -12,7 +12,7 @@ using RemoteObj;
 
 namespace QuotationApp
 {
-    public class ExWinnerRemoteObject : MarshalByRefObject, IRemoteObject
+    public class QuotationObject : MarshalByRefObject, IRemoteObject
     {
         public static bool SheetOpen = true;
 
@@ -52,10 +52,10 @@ namespace QuotationApp
 
         private static void Main(string[] args)
         {
-            ExWinnerRemoteObject.SheetOpen = Array.IndexOf(args, "nosheet") < 0;
+            QuotationObject.SheetOpen = Array.IndexOf(args, "nosheet") < 0;
             IpcChannel channel = new IpcChannel(PortName);
             ChannelServices.RegisterChannel(channel, Type.GetType("Mono.Runtime") == null); // mono cannot secure an IpcChannel
-            RemotingServices.Marshal(new ExWinnerRemoteObject(), "ExWinnerRemoteObject.rem");
+            RemotingServices.Marshal(new QuotationObject(), "ExWinnerRemoteObject.rem");
             using (RegistryKey key = Registry.CurrentUser.CreateSubKey(KeyName))
                 key.SetValue(ValueName, PortName);
             Console.WriteLine("QuotationApp listening on ipc://" + PortName + "/ExWinnerRemoteObject.rem");

@@ -258,7 +258,7 @@ namespace DwgGrillTool
             SaveTmpData();
             stopPick();
         }
-    
+
         /// <summary>
         /// A cabinet's extents enclose its name labels and all its component labels; the drawing
         /// menu finds the cabinet under the click by them.
