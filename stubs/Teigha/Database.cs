@@ -200,14 +200,6 @@ namespace Teigha.DatabaseServices
         }
     }
 
-    public delegate void LayoutEventHandler(object sender, LayoutEventArgs e);
-
-    public class LayoutEventArgs : EventArgs
-    {
-        internal LayoutEventArgs()
-        {
-        }
-    }
 
     /// <summary>Switches the working database between its layouts.</summary>
     public class LayoutManager
@@ -223,7 +215,9 @@ namespace Teigha.DatabaseServices
             get { return current; }
         }
 
-        public event LayoutEventHandler LayoutSwitched;
+        // The form names the handler types with both this namespace and System.Windows.Forms in scope:
+        // the event uses the Windows Forms ones.
+        public event System.Windows.Forms.LayoutEventHandler LayoutSwitched;
 
         static Database Working
         {
@@ -248,9 +242,9 @@ namespace Teigha.DatabaseServices
                 if (layout == db.CurrentLayout)
                     return;
                 db.CurrentLayout = layout;
-                LayoutEventHandler handler = LayoutSwitched;
+                System.Windows.Forms.LayoutEventHandler handler = LayoutSwitched;
                 if (handler != null)
-                    handler(this, new LayoutEventArgs());
+                    handler(this, new System.Windows.Forms.LayoutEventArgs((System.Windows.Forms.Control)null, null));
             }
         }
     }
