@@ -31,10 +31,11 @@ namespace Teigha.GraphicsSystem
 
     public class Device : IDisposable
     {
+        // No "WindowHDC": this device draws through the window handle, and under mono a Graphics
+        // whose HDC is taken and never released fails when it is disposed or finalized.
         internal readonly Dictionary<string, RxVariant> Props = new Dictionary<string, RxVariant>
         {
             { "WindowHWND", new RxVariant(0) },
-            { "WindowHDC", new RxVariant(0) },
             { "DoubleBufferEnabled", new RxVariant(false) },
             { "EnableSoftwareHLR", new RxVariant(false) },
             { "DiscardBackFaces", new RxVariant(false) }
