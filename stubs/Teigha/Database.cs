@@ -200,7 +200,6 @@ namespace Teigha.DatabaseServices
         }
     }
 
-
     /// <summary>Switches the working database between its layouts.</summary>
     public class LayoutManager
     {
