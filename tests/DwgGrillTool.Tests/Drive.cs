@@ -36,8 +36,11 @@ namespace DwgGrillTool.Tests
             return (T)o.GetType().GetField(name, All).GetValue(o);
         }
 
-        /// <summary>Runs act; each modal dialog it opens is answered with OK (file dialogs) or answer.</summary>
-        public static int Answer(DialogResult answer, Action act)
+        /// <summary>
+        /// Runs act; each modal dialog it opens is answered: a file dialog is accepted, any other
+        /// gets answer, after text is typed into its text box. Returns how many were answered.
+        /// </summary>
+        public static int Answer(DialogResult answer, Action act, string text = null)
         {
             int answered = 0;
             Timer timer = new Timer { Interval = 100 };
@@ -50,7 +53,11 @@ namespace DwgGrillTool.Tests
                         if (f.GetType().FullName.Contains("CommonDialog"))
                             Click(f, "Open", "Save");
                         else
+                        {
+                            foreach (Control c in f.Controls)
+                                if (c is TextBox && text != null) c.Text = text;
                             f.DialogResult = answer;
+                        }
                         answered++;
                         break;
                     }
@@ -117,12 +124,12 @@ namespace DwgGrillTool.Tests
             return form;
         }
 
-        public static void Reopen(DwgTool form, string path, DialogResult answer)
+        public static int Reopen(DwgTool form, string path, DialogResult answer)
         {
             OpenFileDialog dialog = Get<OpenFileDialog>(form, "openFileDialog");
             dialog.FileName = path;
             dialog.FilterIndex = path.EndsWith(".dxf") ? 2 : 1;
-            Answer(answer, () => Call(form, "openDwg"));
+            return Answer(answer, () => Call(form, "openDwg"));
         }
 
         static MouseEventArgs At(DwgTool form, MouseButtons button, double x, double y)
