@@ -120,11 +120,12 @@ namespace DwgGrillTool.Tests
                 {
                     DwgTool form = Drive.Open(drawing, connStr, "7", "3", "9", "0", "0");
                     Drive.PickAll(form);
+                    form.cabList[1].pdListInfoArray[1].Type = ""; // an emptied type is written and updated too
                     form.Export();
                     Assert.True(form.IsDisposed);
                 }
                 Assert.Equal("1,7,3,1AH;2,7,3,2AH", Rows(db, "select ProductID,ProjectID,ClassID,CabinetCode from LSP_T_ProjectProductXml order by ProductID"));
-                Assert.Equal("1,ZN63-12,4,1,1;1,LZZBJ9-10,2,0,2;1,JDZ10 10/0.1,2,0,3;2,ZN63-12,2,1,1;2,HY5WS,2,2,2",
+                Assert.Equal("1,ZN63-12,4,1,1;1,LZZBJ9-10,2,0,2;1,JDZ10 10/0.1,2,0,3;2,ZN63-12,2,1,1;2,,2,2,2",
                     Rows(db, "select ProductID,Type,ProjectCount,Macth,ClassID from LSP_T_ProjectElementXml order by ProductID,ClassID"));
                 Assert.Equal("3,3,3,3,3", Rows(db, "select Class_ID from LSP_T_ProjectElementXml").Replace(";", ","));
                 db.Close();
