@@ -159,6 +159,15 @@ namespace DwgGrillTool.Tests
             Call(form, "panel1_MouseUp", null, At(form, MouseButtons.Right, x, y));
         }
 
+        /// <summary>Selects a cabinet in the tree as a user's click does, the drawing panel losing the focus.</summary>
+        public static DevComponents.AdvTree.AdvTree Select(DwgTool form, int index)
+        {
+            DevComponents.AdvTree.AdvTree tree = Get<DevComponents.AdvTree.AdvTree>(form, "advTree1");
+            tree.Focus();
+            tree.SelectedNode = tree.Nodes[0].Nodes[index];
+            return tree;
+        }
+
         /// <summary>Picks both cabinets and all their components, as a user does from the drawing menu.</summary>
         public static void PickAll(DwgTool form)
         {

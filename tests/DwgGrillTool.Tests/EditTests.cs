@@ -28,9 +28,7 @@ namespace DwgGrillTool.Tests
         {
             DwgTool form = Drive.Open(Drive.Drawing());
             Drive.PickAll(form);
-            AdvTree tree = Drive.Get<AdvTree>(form, "advTree1");
-            tree.Focus(); // a user clicks the tree: the drawing panel loses the focus
-            tree.SelectedNode = tree.Nodes[0].Nodes[0];
+            Drive.Select(form, 0);
             DataGridView grid = Drive.Get<DataGridView>(form, "dataGridView1");
             pdListInfo pd = form.cabList[0].pdListInfoArray[0];
             grid.Rows[0].Cells[1].Value = "2.5";
@@ -50,9 +48,7 @@ namespace DwgGrillTool.Tests
         {
             DwgTool form = Drive.Open(Drive.Drawing());
             Drive.PickAll(form);
-            AdvTree tree = Drive.Get<AdvTree>(form, "advTree1");
-            tree.Focus(); // a user clicks the tree: the drawing panel loses the focus
-            tree.SelectedNode = tree.Nodes[0].Nodes[0];
+            AdvTree tree = Drive.Select(form, 0);
             DataGridView grid = Drive.Get<DataGridView>(form, "dataGridView1");
             grid.ClearSelection();
             grid.Rows[1].Selected = true;
@@ -60,7 +56,7 @@ namespace DwgGrillTool.Tests
             Assert.Equal(new[] { "ZN63-12", "JDZ10 10/0.1" }, form.cabList[0].pdListInfoArray.Select(p => p.Type));
             Assert.Equal(TxtType.UNUSED, form.dumper.textArray.First(t => t.sVal == "LZZBJ9-10").txtType);
 
-            tree.SelectedNode = tree.Nodes[0].Nodes[1];
+            Drive.Select(form, 1);
             Drive.Answer(DialogResult.Yes, () => Drive.Call(form, "toolStripMenuItem4_Click", null, null));
             Assert.Equal(new[] { "1AH" }, form.cabList.Select(c => c.sName));
             Assert.Equal(1, tree.Nodes[0].Nodes.Count);
@@ -83,9 +79,7 @@ namespace DwgGrillTool.Tests
             form.startPick();
             Drive.Pick(form, 300, 400);
             form.stopPick();
-            AdvTree tree = Drive.Get<AdvTree>(form, "advTree1");
-            tree.Focus(); // a user clicks the tree: the drawing panel loses the focus
-            tree.SelectedNode = tree.Nodes[0].Nodes[0];
+            AdvTree tree = Drive.Select(form, 0);
             Drive.Call(form, "toolStripMenuItem7_Click", null, null);
             Assert.Equal(3, form.iPickFlag);
             Drive.Pick(form, 300, 360);

@@ -187,12 +187,7 @@ namespace DwgGrillTool
         {
             picked.RemoveAll(t => t.txtType != TxtType.UNUSED);
             if (picked.Count == 0) return;
-            string name = "";
-            foreach (textInfo t in picked)
-            {
-                name += " " + t.sVal;
-            }
-            name = name.Trim();
+            string name = labelValues(picked);
             foreach (cabInfo c in cabList)
             {
                 if (c.sName == name)
@@ -241,15 +236,13 @@ namespace DwgGrillTool
                 t.cab = null;
             }
             cab.cabNameTextList.Clear();
-            cab.sName = "";
             foreach (textInfo t in picked)
             {
                 t.txtType = TxtType.CABNAME;
                 t.cab = cab;
                 cab.cabNameTextList.Add(t);
-                cab.sName += " " + t.sVal;
             }
-            cab.sName = cab.sName.Trim();
+            cab.sName = labelValues(picked);
             curNode.Text = cab.sName;
             updateCabExtents(cab);
             newTmpCab = null;
@@ -257,6 +250,14 @@ namespace DwgGrillTool
             curNode = null;
             SaveTmpData();
             stopPick();
+        }
+
+        /// <summary>
+        /// A cabinet's name: its labels' values in order, joined by spaces.
+        /// </summary>
+        private static string labelValues(List<textInfo> labels)
+        {
+            return string.Join(" ", labels.ConvertAll(t => t.sVal)).Trim();
         }
 
         /// <summary>
