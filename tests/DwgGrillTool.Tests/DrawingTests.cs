@@ -35,7 +35,7 @@ namespace DwgGrillTool.Tests
             Assert.True(DbDumper.Compare("A2", "A10") < 0);
             Assert.True(DbDumper.Compare("B1", "A10") > 0);
             Assert.True(DbDumper.splitCAndE("一层A101", ref c, ref e));
-            Assert.Equal("一|A101", c + "|" + e);
+            Assert.Equal("一层|A101", c + "|" + e);
             Assert.False(DbDumper.splitCAndE("A101", ref c, ref e));
             Assert.Equal("进线柜", DbDumper.clearSpace("进 线 柜"));
             Assert.Equal("ZN6312", DbDumper.clearSpace("ZN63 12"));

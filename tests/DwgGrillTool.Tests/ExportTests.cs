@@ -41,10 +41,12 @@ namespace DwgGrillTool.Tests
             IpcChannel channel = new IpcChannel(props, null, new BinaryServerFormatterSinkProvider { TypeFilterLevel = System.Runtime.Serialization.Formatters.TypeFilterLevel.Full });
             ChannelServices.RegisterChannel(channel, false);
             RemotingServices.Marshal(new Quotation(), "ExWinnerRemoteObject.rem");
-            RegistryKey key = Registry.CurrentUser.CreateSubKey("Software\\Microsoft\\SuperProduct");
+            // Opened anew for each use: under mono the program's closing of its own handle on the
+            // key ends every other handle on it in this process.
+            Func<RegistryKey> key = () => Registry.CurrentUser.CreateSubKey("Software\\Microsoft\\SuperProduct");
             try
             {
-                key.SetValue("ExWinnerChannel", "DwgToolTestQuotation");
+                key().SetValue("ExWinnerChannel", "DwgToolTestQuotation");
                 DwgTool form = Drive.Open(Drive.Drawing(), "EXWINNER");
                 Drive.PickAll(form);
                 Quotation.Received = null;
@@ -55,8 +57,31 @@ namespace DwgGrillTool.Tests
                 Assert.Equal(new[] { "ZN63-12=1", "HY5WS=1" }, bom.Select("F_ProjectTree_ID = '" + second + "'").Select(r => r["F_Model"] + "=" + r["F_Numbers"]));
                 Assert.Equal(5, bom.Rows.Count);
 
+                // The export button sends on its own thread, then enables the window again on the
+                // UI thread.
+                Quotation.Received = null;
+                Control button = Drive.Get<Control>(form, "buttonX1");
+                Control.CheckForIllegalCrossThreadCalls = true;
+                try
+                {
+                    Drive.Call(form, "buttonX1_Click", null, null);
+                    Assert.False(button.Enabled);
+                    for (int i = 0; i < 100 && !button.Enabled; i++)
+                    {
+                        Application.DoEvents();
+                        System.Threading.Thread.Sleep(50);
+                    }
+                }
+                finally
+                {
+                    Control.CheckForIllegalCrossThreadCalls = false;
+                }
+                Assert.Equal(5, Quotation.Received.Tables["T_BOM"].Rows.Count);
+                Assert.True(button.Enabled && Drive.Get<Control>(form, "advTree1").Enabled);
+                Assert.Equal(Cursors.Default, form.Cursor);
+
                 // With no quotation application listening the program only shows its prompt.
-                key.SetValue("ExWinnerChannel", "DwgToolTestNobody");
+                key().SetValue("ExWinnerChannel", "DwgToolTestNobody");
                 Quotation.Received = null;
                 Assert.Equal(1, Drive.Answer(DialogResult.OK, form.Export));
                 Assert.Null(Quotation.Received);
@@ -64,7 +89,7 @@ namespace DwgGrillTool.Tests
             }
             finally
             {
-                key.DeleteValue("ExWinnerChannel", false);
+                key().DeleteValue("ExWinnerChannel", false);
                 ChannelServices.UnregisterChannel(channel);
             }
         }
@@ -147,7 +172,8 @@ namespace DwgGrillTool.Tests
                 Assert.Equal(1, db.OpenReturnInt(connStr, out message));
                 Assert.False(db.ExecuteSQL("insert into NoSuchTable values(1)"));
                 Assert.Contains("NoSuchTable", db.ErrorMessage);
-                Assert.Empty(db.GetDataSet("select * from NoSuchTable").Tables);
+                Assert.Null(db.GetDataSet("select * from NoSuchTable"));
+                Assert.Null(db.GetDataTable("select * from NoSuchTable"));
                 Assert.Equal("0", Rows(db, "select count(*) from LSP_T_ProjectProductXml"));
                 db.Close();
             }

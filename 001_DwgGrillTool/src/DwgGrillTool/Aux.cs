@@ -19,12 +19,19 @@ namespace DwgGrillTool
 			if (!flag1) {
 				return database.CurrentViewportTableRecordId;
 			} else {
-				// The block record is opened only to reach its layout and is disposed in the
-				// finally block even when the cast or lookup throws.
+				// The block record is opened only to reach its layout; both are disposed in the
+				// finally blocks even when the cast or lookup throws.
 				BlockTableRecord blockTableRecord = (BlockTableRecord)(database.CurrentSpaceId.GetObject (OpenMode.ForRead));
 				try {
 					Layout layout = (Layout)(blockTableRecord.LayoutId.GetObject (Teigha.DatabaseServices.OpenMode.ForRead));
-					return layout.CurrentViewportId;
+					try {
+						return layout.CurrentViewportId;
+					} finally {
+						bool flag3 = layout != null;
+						if (flag3) {
+							((IDisposable)layout).Dispose ();
+						}
+					}
 				} finally {
 					bool flag2 = blockTableRecord != null;
 					if (flag2) {

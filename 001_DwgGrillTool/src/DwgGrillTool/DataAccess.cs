@@ -120,6 +120,9 @@ namespace DwgGrillTool
 				str = this.ErrorMessage;
 			} else {
 				try {
+					if (this.daSqlConnection != null) {
+						this.daSqlConnection.Dispose ();
+					}
 					this.daSqlConnection = new SqlConnection (pcConnectionString);
 					this.daSqlConnection.Open ();
 					result = 1;
@@ -299,6 +302,7 @@ namespace DwgGrillTool
 					sqlCommand.Dispose ();
 					sqlCommand = null;
 				} catch (Exception ex) {
+					result = null;
 					this.ErrorMessage = pcSQLCommand + "   >   " + ex.ToString ();
 					this.DataAccessErrorLog ("OPENDATASET", "", "[" + pcSQLCommand + "] " + ex.Message);
 				}
@@ -330,6 +334,7 @@ namespace DwgGrillTool
 					sqlCommand.Dispose ();
 					sqlCommand = null;
 				} catch (Exception ex) {
+					result = null;
 					this.ErrorMessage = "OPENDATATABLE " + pcSQLCommand + "   >   " + ex.Message;
 					this.DataAccessErrorLog ("OPENDATATABLE", "", "[" + pcSQLCommand + "] " + ex.Message);
 				}

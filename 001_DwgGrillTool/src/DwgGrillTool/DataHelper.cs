@@ -116,9 +116,12 @@ namespace DwgGrillTool
 					MD5CryptoServiceProvider mD5CryptoServiceProvider = new MD5CryptoServiceProvider ();
 					try {
 						FileStream fileStream = new FileStream (filePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
-						byte[] array = mD5CryptoServiceProvider.ComputeHash (fileStream);
-						fileStream.Flush ();
-						fileStream.Close ();
+						byte[] array;
+						try {
+							array = mD5CryptoServiceProvider.ComputeHash (fileStream);
+						} finally {
+							fileStream.Close ();
+						}
 						text = BitConverter.ToString (array);
 						text = text.Replace ("-", "");
 					} finally {
@@ -139,18 +142,23 @@ namespace DwgGrillTool
 		{
 			// FileMode.Create overwrites any previous cache for this drawing.
 			FileStream fileStream = new FileStream (DataHelper._openedFileTmpData, FileMode.Create);
-			BinaryFormatter binaryFormatter = new BinaryFormatter ();
-			binaryFormatter.Serialize (fileStream, obj);
-			fileStream.Close ();
+			try {
+				BinaryFormatter binaryFormatter = new BinaryFormatter ();
+				binaryFormatter.Serialize (fileStream, obj);
+			} finally {
+				fileStream.Close ();
+			}
 		}
 		public static ArrayList DeSerialize ()
 		{
 			FileStream fileStream = new FileStream (DataHelper._openedFileTmpData, FileMode.Open, FileAccess.Read, FileShare.Read);
-			BinaryFormatter binaryFormatter = new BinaryFormatter ();
-			binaryFormatter.Binder = new TmpDataBinder ();
-			ArrayList result = (ArrayList)binaryFormatter.Deserialize (fileStream);
-			fileStream.Close ();
-			return result;
+			try {
+				BinaryFormatter binaryFormatter = new BinaryFormatter ();
+				binaryFormatter.Binder = new TmpDataBinder ();
+				return (ArrayList)binaryFormatter.Deserialize (fileStream);
+			} finally {
+				fileStream.Close ();
+			}
 		}
 		public static void DeleteTmpData ()
 		{
@@ -334,8 +342,13 @@ namespace DwgGrillTool
 													pdBomInfo.extents.AddExtents (current9.extents);
 												}
 												// Cabinet extents also grow to cover every BOM
-												// label, not just its name labels.
-												cabInfo.extents.AddExtents (current9.extents);
+												// label, not just its name labels; with no name
+												// label matched, the first BOM label sets them.
+												if (cabInfo.extents == default(Teigha.DatabaseServices.Extents3d)) {
+													cabInfo.extents = current9.extents;
+												} else {
+													cabInfo.extents.AddExtents (current9.extents);
+												}
 												break;
 											}
 										}

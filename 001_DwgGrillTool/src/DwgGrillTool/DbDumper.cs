@@ -394,7 +394,7 @@ namespace DwgGrillTool
             if (index == -1)
                 return false;
 
-            CStr = srcStr.Substring(0, index);
+            CStr = srcStr.Substring(0, index + 1);
             EStr = srcStr.Substring(index + 1);
 
             return true;

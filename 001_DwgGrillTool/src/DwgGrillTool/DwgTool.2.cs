@@ -29,7 +29,7 @@ namespace DwgGrillTool
                 if (CanDo != 1)
                 {
                     MessageBox.Show("试用网站，不提供数据入库功能，谢谢！", "利驰CAD扒图", MessageBoxButtons.OK, MessageBoxIcon.Information);
-                    this.Cursor = Cursors.Default;
+                    this.Invoke((MethodInvoker)delegate { this.Cursor = Cursors.Default; });
                     return;
                 }
 
@@ -71,10 +71,10 @@ namespace DwgGrillTool
                                 sql += "VALUES(" + ProjectID + ",'','" + SqlText(CabinetCode) + "','','" + SqlText(CabinetCode) + "','',1,'','',1,''," + ClassId + ")";
                                 if (superWinner.ExecuteSQL(sql))
                                 {
-                                    // The new ProductID is read back as the largest ProductID in
-                                    // the whole table. This assumes the row inserted just above is
-                                    // the newest one in that table.
-                                    DataSet ProductDS1 = superWinner.GetDataSet("select max(ProductID) as ProductID  from LSP_T_ProjectProductXml");
+                                    // The new ProductID is read back by the same project, class
+                                    // and cabinet name, so a row another client inserts meanwhile
+                                    // is not taken for it.
+                                    DataSet ProductDS1 = superWinner.GetDataSet(strSQL);
                                     if (ProductDS1 != null)
                                     {
                                         ProductID = Convert.ToInt32(ProductDS1.Tables[0].Rows[0]["ProductID"].ToString());
@@ -188,12 +188,13 @@ namespace DwgGrillTool
                             }
 
                         }
+                        superWinner.Close();
                     }
 
                 }
                 // The form closes only after every cabinet has been processed. Any exception skips
                 // the close and leaves the form open with the error message.
-                this.Close();
+                this.Invoke((MethodInvoker)this.Close);
 
             }
             catch (Exception ee)
@@ -252,6 +253,7 @@ namespace DwgGrillTool
             string connd = this.args[0];
             string strTestReturn = "";
             int Result = c.OpenReturnInt(connd, out strTestReturn);
+            c.Close();
             return Result;
         }
 
@@ -673,9 +675,8 @@ namespace DwgGrillTool
 
             if (e.ColumnIndex == 0)
             {
-                // cel.Value is assumed non-null. An emptied cell throws here in the type column,
-                // while the quantity column is caught below.
-                pdInfo.Type = cel.Value.ToString();
+                // An emptied type cell gives an empty type, which the exports write as such.
+                pdInfo.Type = Convert.ToString(cel.Value);
             }
 
             if (e.ColumnIndex == 1)

@@ -578,26 +578,35 @@ namespace DwgGrillTool
         }
 
         /// <summary>
-        /// Runs on a background thread. The control and cursor updates after Export are made from
-        /// this thread, not the UI thread. If Export throws, the empty catch skips them, so the
-        /// export button, panels and tree stay disabled and the wait cursor stays.
+        /// Runs on a background thread. An error from Export is shown; either way the export
+        /// button, panels, tree and cursors are restored on the UI thread, unless the export
+        /// closed the form.
         /// </summary>
         void TestMethod()
         {
             try
             {
                 Export();
-
-                this.Cursor = Cursors.Default;
-                panel1.Cursor = Cursors.Default;
-                this.buttonX1.Enabled = true;
-                panel1.Enabled = true;
-                panel2.Enabled = true;
-                panel4.Enabled = true;
-                this.advTree1.Enabled = true;
             }
-            catch
+            catch (Exception ex)
             {
+                MessageBox.Show(ex.Message, "示例CAD扒图", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+            }
+            finally
+            {
+                if (!this.IsDisposed)
+                {
+                    this.Invoke((MethodInvoker)delegate
+                    {
+                        this.Cursor = Cursors.Default;
+                        panel1.Cursor = Cursors.Default;
+                        this.buttonX1.Enabled = true;
+                        panel1.Enabled = true;
+                        panel2.Enabled = true;
+                        panel4.Enabled = true;
+                        this.advTree1.Enabled = true;
+                    });
+                }
             }
         }
 
@@ -620,6 +629,7 @@ namespace DwgGrillTool
                 if (retKey != null)
                 {
                     object objValue = retKey.GetValue("InstallPath");
+                    retKey.Close();
                     if (objValue != null)
                     {
                         return objValue.ToString();
@@ -630,6 +640,7 @@ namespace DwgGrillTool
                 if (retKey != null)
                 {
                     object objValue = retKey.GetValue("InstallPath");
+                    retKey.Close();
                     if (objValue != null)
                     {
                         return objValue.ToString();
@@ -640,6 +651,7 @@ namespace DwgGrillTool
                 if (retKey != null)
                 {
                     object objValue = retKey.GetValue("InstallPath");
+                    retKey.Close();
                     if (objValue != null)
                     {
                         return objValue.ToString();
@@ -804,7 +816,7 @@ namespace DwgGrillTool
                         h = (float)Math.Abs(p.Y - p2.Y) + 4;
 
                         penYellow.Color = Color.Red;
-                        g.FillRectangle(new SolidBrush(Color.FromArgb(127, Color.White)), l, t, w, h);
+                        using (Brush brush = new SolidBrush(Color.FromArgb(127, Color.White))) g.FillRectangle(brush, l, t, w, h);
                         g.DrawRectangle(penYellow, l, t, w, h);
                     }
 
@@ -827,12 +839,14 @@ namespace DwgGrillTool
                             w = (float)Math.Abs(p.X - p2.X) + 4;
                             h = (float)Math.Abs(p.Y - p2.Y) + 4;
 
+                            using (Brush brush = new SolidBrush(Color.FromArgb(127, Color.White))) g.FillRectangle(brush, l, t, w, h);
                             g.DrawRectangle(penYellow, l, t, w, h);
-                            g.FillRectangle(new SolidBrush(Color.FromArgb(127, Color.White)), l, t, w, h);
                         }
                     }
                 }
             }
+            penYellow.Dispose();
+            g.Dispose();
         }
 
 

@@ -172,9 +172,9 @@ namespace DwgGrillTool
         private void panel1_MouseWheel(object sender, MouseEventArgs e)
         {
           
-            // With no drawing loaded there is no helperDevice either, so the wheel is ignored
-            // before ActiveView is touched.
-            if (database == null)
+            // With no drawing loaded, or when its graphics setup failed, there is no helperDevice,
+            // so the wheel is ignored before ActiveView is touched.
+            if (database == null || helperDevice == null)
                 return;
             //
             Teigha.GraphicsSystem.View v = helperDevice.ActiveView;
@@ -222,9 +222,9 @@ namespace DwgGrillTool
                         {
                             return;
                         }
-                        // The dumper is disposed only when the same file is reopened; for a
-                        // different file the old dumper is replaced further down, but only after
-                        // the new file has loaded.
+                        // The dumper is disposed here when the same file is reopened; for a
+                        // different file the old dumper is disposed and replaced further down,
+                        // but only after the new file has loaded.
                         dumper.Dispose();
                         dumper = null;
                     }
@@ -241,6 +241,18 @@ namespace DwgGrillTool
                 //
                 if (database != null)
                 {
+                    // The old device and its Graphics go with the old database, so paint never
+                    // updates a device bound to a disposed database.
+                    if (helperDevice != null)
+                    {
+                        helperDevice.Dispose();
+                        helperDevice = null;
+                    }
+                    if (graphics != null)
+                    {
+                        graphics.Dispose();
+                        graphics = null;
+                    }
                     database.Dispose();
                     database = null;
                 }
@@ -257,9 +269,10 @@ namespace DwgGrillTool
                     }
                     catch (System.Exception ex)
                     {
-                        // On a read failure the reference is set to null without disposing the
-                        // half-built Database, and bSucess then routes to the failure branch,
-                        // which clears the lists and shows the placeholder picture.
+                        // On a read failure the half-built Database is disposed and dropped, and
+                        // bSucess then routes to the failure branch, which clears the lists and
+                        // shows the placeholder picture.
+                        database.Dispose();
                         database = null;
                         string mess = ex.Message;
                         MessageBox.Show("图纸打开错误，图纸损坏或版本过高，请检查文件！", "利驰CAD扒图", MessageBoxButtons.OK, MessageBoxIcon.Information);
@@ -274,6 +287,7 @@ namespace DwgGrillTool
                     }
                     catch (System.Exception ex)
                     {
+                        database.Dispose();
                         database = null;
                         string mess = ex.Message;
                         MessageBox.Show("图纸打开错误，图纸损坏或版本过高，请检查文件！", "利驰CAD扒图", MessageBoxButtons.OK, MessageBoxIcon.Information);
@@ -330,19 +344,27 @@ namespace DwgGrillTool
                         bIsOpen = false;
                         panel1.Cursor = Cursors.Default;
                         panel2.Cursor = Cursors.Default;
+                        this.Cursor = Cursors.Default;
                         return;
                     }
                     bIsOpen = true;
                     //
+                    if (dumper != null)
+                        dumper.Dispose();
                     dumper = new DbDumper();
                     //
                     BlockInput(true);
                     // Keyboard and mouse input is blocked system wide while the blocks are dumped,
-                    // so user events cannot reach the form while it is being filled;
-                    // BlockInput(false) is skipped if dumpBlocks throws, which leaves input
-                    // blocked.
-                    dumper.dumpBlocks(database);
-                    BlockInput(false);
+                    // so user events cannot reach the form while it is being filled; it is
+                    // unblocked even if dumpBlocks throws.
+                    try
+                    {
+                        dumper.dumpBlocks(database);
+                    }
+                    finally
+                    {
+                        BlockInput(false);
+                    }
                     //清空列表
                     clearCabBom();
                     //
@@ -546,15 +568,17 @@ namespace DwgGrillTool
                     myPen.DashStyle = System.Drawing.Drawing2D.DashStyle.Dot;
                     myPen.Width = 1;
                     graphics.DrawRectangle(myPen, X, Y, w, h);
+                    myPen.Dispose();
+                    graphics.Dispose();
                 }
                 if (dumper != null)
                 {
                     // Overlays for cabinets and lists are skipped while a drag rectangle is being
                     // drawn, so that rectangle is the only overlay shown.
                     if (bPaintRectList && (!bPaintRect))//绘制单框子柜子列表
+                    using (Graphics graphics = Graphics.FromHwnd(panel1.Handle))
+                    using (Pen myPen = new Pen(Color.Yellow))//画矩形的边框使用的笔
                     {
-                        Graphics graphics = Graphics.FromHwnd(panel1.Handle);
-                        Pen myPen = new Pen(Color.Yellow);//画矩形的边框使用的笔
                         myPen.Width = 1;
                         for (int i = 0; i < cabList.Count; i++)
                         {
@@ -600,12 +624,12 @@ namespace DwgGrillTool
                                     if (advTree1.SelectedNode != null && advTree1.SelectedNode.Level == 1 && cab == (cabInfo)advTree1.SelectedNode.Tag)
                                     {
                                         myPen.Color = Color.Red;
-                                        graphics.FillRectangle(new SolidBrush(Color.FromArgb(127, Color.Yellow)), X0, Y0, W0, H0);
+                                        using (Brush brush = new SolidBrush(Color.FromArgb(127, Color.Yellow))) graphics.FillRectangle(brush, X0, Y0, W0, H0);
                                     }
                                     else
                                     {
                                         myPen.Color = Color.Red;
-                                        graphics.FillRectangle(new SolidBrush(Color.FromArgb(127, Color.White)), X0, Y0, W0, H0);
+                                        using (Brush brush = new SolidBrush(Color.FromArgb(127, Color.White))) graphics.FillRectangle(brush, X0, Y0, W0, H0);
                                     }
                                     //
                                     graphics.DrawRectangle(myPen, X0, Y0, W0, H0);
@@ -642,19 +666,19 @@ namespace DwgGrillTool
                                         float W0 = (float)Math.Abs(startPt.X - endPt.X) + 4;
                                         float H0 = (float)Math.Abs(startPt.Y - endPt.Y) + 4;                                        
                                         //
-                                        graphics.DrawRectangle(myPen, X0, Y0, W0, H0);
                                         if (advTree1.SelectedNode != null && advTree1.SelectedNode.Level == 1 && cab == (cabInfo)advTree1.SelectedNode.Tag)
                                         {
-                                            graphics.FillRectangle(new SolidBrush(Color.FromArgb(127, Color.Yellow)), X0, Y0, W0, H0);  
+                                            using (Brush brush = new SolidBrush(Color.FromArgb(127, Color.Yellow))) graphics.FillRectangle(brush, X0, Y0, W0, H0);  
                                         }
                                         else
                                         {
-                                            graphics.FillRectangle(new SolidBrush(Color.FromArgb(127, Color.White)), X0, Y0, W0, H0);
+                                            using (Brush brush = new SolidBrush(Color.FromArgb(127, Color.White))) graphics.FillRectangle(brush, X0, Y0, W0, H0);
                                         }
                                         if (bInDraggingList)
                                         {
-                                            graphics.FillRectangle(new SolidBrush(Color.FromArgb(127, Color.Orange)), X0, Y0, W0, H0);
+                                            using (Brush brush = new SolidBrush(Color.FromArgb(127, Color.Orange))) graphics.FillRectangle(brush, X0, Y0, W0, H0);
                                         }
+                                        graphics.DrawRectangle(myPen, X0, Y0, W0, H0);
                                         //
                                     }
                                 }
@@ -693,7 +717,7 @@ namespace DwgGrillTool
                                 float H0 = (float)Math.Abs(startPt.Y - endPt.Y) + 4;
 
                                 myPen.Color = Color.Red;
-                                graphics.FillRectangle(new SolidBrush(Color.FromArgb(127, Color.Yellow)), X0, Y0, W0, H0);
+                                using (Brush brush = new SolidBrush(Color.FromArgb(127, Color.Yellow))) graphics.FillRectangle(brush, X0, Y0, W0, H0);
                                 graphics.DrawRectangle(myPen, X0, Y0, W0, H0);
                             }
                         }

@@ -218,8 +218,8 @@ namespace DwgGrillTool
 							// no text still points at a removed component or group.
 							bom.txtList.Clear();
 							pdInfo.bomArray.Remove(bom);
-							pdInfo.num = pdInfo.bomArray.Count;
-							if (pdInfo.bomArray.Count == 0)
+							pdInfo.num = pdInfo.bomArray.Count + pdInfo.oldNum;
+							if (pdInfo.num == 0)
 							{
 								cab.pdListInfoArray.Remove(pdInfo);
 							}
@@ -576,7 +576,7 @@ namespace DwgGrillTool
 					NPOI.SS.UserModel.ISheet sheet1 = wk.GetSheetAt(0);
 					NPOI.SS.UserModel.IRow row = null;
 					NPOI.SS.UserModel.ICell cell = null;
-					NPOI.SS.UserModel.ICellStyle ICStyle = null;
+					Dictionary<string, NPOI.SS.UserModel.ICellStyle> styles = new Dictionary<string, NPOI.SS.UserModel.ICellStyle>();
 					int index = 1;
 					// Data starts at row index 2, below the template's two header rows. index is
 					// the 1-based sequence number shown to the user.
@@ -591,51 +591,27 @@ namespace DwgGrillTool
 						//设置屏柜的阿拉伯序号
 						cell = row.CreateCell(0);
 						cell.SetCellValue(index);
-						// A new style is cloned for every cell, so borders added here do not
-						// change the template's shared styles.
-						ICStyle = wk.CreateCellStyle();
-						ICStyle.CloneStyleFrom(cell.CellStyle);
-						ICStyle.BorderRight = NPOI.SS.UserModel.BorderStyle.Thin;
-						ICStyle.BorderBottom = NPOI.SS.UserModel.BorderStyle.Thin;
-						cell.CellStyle = ICStyle;
+						// Borders go on clones of the template's styles, so its shared styles do
+						// not change.
+						cell.CellStyle = borderedStyle(wk, styles, cell.CellStyle, NPOI.SS.UserModel.BorderStyle.Thin, NPOI.SS.UserModel.BorderStyle.Thin);
 						//设置屏柜名称
 						cell = row.CreateCell(1);
 						cell.SetCellValue(cab.sName);
-						ICStyle = wk.CreateCellStyle();
-						ICStyle.CloneStyleFrom(cell.CellStyle);
-						ICStyle.BorderRight = NPOI.SS.UserModel.BorderStyle.Thin;
-						ICStyle.BorderBottom = NPOI.SS.UserModel.BorderStyle.Thin;
-						cell.CellStyle = ICStyle;
+						cell.CellStyle = borderedStyle(wk, styles, cell.CellStyle, NPOI.SS.UserModel.BorderStyle.Thin, NPOI.SS.UserModel.BorderStyle.Thin);
 						//设置空白
 						cell = row.CreateCell(2);
-						ICStyle = wk.CreateCellStyle();
-						ICStyle.CloneStyleFrom(cell.CellStyle);
-						ICStyle.BorderRight = NPOI.SS.UserModel.BorderStyle.Thin;
-						ICStyle.BorderBottom = NPOI.SS.UserModel.BorderStyle.Thin;
-						cell.CellStyle = ICStyle;
+						cell.CellStyle = borderedStyle(wk, styles, cell.CellStyle, NPOI.SS.UserModel.BorderStyle.Thin, NPOI.SS.UserModel.BorderStyle.Thin);
 						//设置单位
 						cell = row.CreateCell(3);
 						cell.SetCellValue("台");
-						ICStyle = wk.CreateCellStyle();
-						ICStyle.CloneStyleFrom(cell.CellStyle);
-						ICStyle.BorderRight = NPOI.SS.UserModel.BorderStyle.Thin;
-						ICStyle.BorderBottom = NPOI.SS.UserModel.BorderStyle.Thin;
-						cell.CellStyle = ICStyle;
+						cell.CellStyle = borderedStyle(wk, styles, cell.CellStyle, NPOI.SS.UserModel.BorderStyle.Thin, NPOI.SS.UserModel.BorderStyle.Thin);
 						//设置工程数
 						cell = row.CreateCell(4);
 						cell.SetCellValue(1);
-						ICStyle = wk.CreateCellStyle();
-						ICStyle.CloneStyleFrom(cell.CellStyle);
-						ICStyle.BorderRight = NPOI.SS.UserModel.BorderStyle.Thin;
-						ICStyle.BorderBottom = NPOI.SS.UserModel.BorderStyle.Thin;
-						cell.CellStyle = ICStyle;
+						cell.CellStyle = borderedStyle(wk, styles, cell.CellStyle, NPOI.SS.UserModel.BorderStyle.Thin, NPOI.SS.UserModel.BorderStyle.Thin);
 						//设置单价
 						cell = row.CreateCell(5);
-						ICStyle = wk.CreateCellStyle();
-						ICStyle.CloneStyleFrom(cell.CellStyle);
-						ICStyle.BorderRight = NPOI.SS.UserModel.BorderStyle.Medium;
-						ICStyle.BorderBottom = NPOI.SS.UserModel.BorderStyle.Thin;
-						cell.CellStyle = ICStyle;
+						cell.CellStyle = borderedStyle(wk, styles, cell.CellStyle, NPOI.SS.UserModel.BorderStyle.Medium, NPOI.SS.UserModel.BorderStyle.Thin);
 
 						sindex++;
 						index++;
@@ -648,41 +624,17 @@ namespace DwgGrillTool
 						row = sheet1.CreateRow(sindex - 1);
 					}
 					cell = row.Cells[0];
-					ICStyle = wk.CreateCellStyle();
-					ICStyle.CloneStyleFrom(cell.CellStyle);
-					ICStyle.BorderRight = NPOI.SS.UserModel.BorderStyle.Thin;
-					ICStyle.BorderBottom = NPOI.SS.UserModel.BorderStyle.Medium;
-					cell.CellStyle = ICStyle;
+					cell.CellStyle = borderedStyle(wk, styles, cell.CellStyle, NPOI.SS.UserModel.BorderStyle.Thin, NPOI.SS.UserModel.BorderStyle.Medium);
 					cell = row.Cells[1];
-					ICStyle = wk.CreateCellStyle();
-					ICStyle.CloneStyleFrom(cell.CellStyle);
-					ICStyle.BorderRight = NPOI.SS.UserModel.BorderStyle.Thin;
-					ICStyle.BorderBottom = NPOI.SS.UserModel.BorderStyle.Medium;
-					cell.CellStyle = ICStyle;
+					cell.CellStyle = borderedStyle(wk, styles, cell.CellStyle, NPOI.SS.UserModel.BorderStyle.Thin, NPOI.SS.UserModel.BorderStyle.Medium);
 					cell = row.Cells[2];
-					ICStyle = wk.CreateCellStyle();
-					ICStyle.CloneStyleFrom(cell.CellStyle);
-					ICStyle.BorderRight = NPOI.SS.UserModel.BorderStyle.Thin;
-					ICStyle.BorderBottom = NPOI.SS.UserModel.BorderStyle.Medium;
-					cell.CellStyle = ICStyle;
+					cell.CellStyle = borderedStyle(wk, styles, cell.CellStyle, NPOI.SS.UserModel.BorderStyle.Thin, NPOI.SS.UserModel.BorderStyle.Medium);
 					cell = row.Cells[3];           
-					ICStyle = wk.CreateCellStyle();
-					ICStyle.CloneStyleFrom(cell.CellStyle);
-					ICStyle.BorderRight = NPOI.SS.UserModel.BorderStyle.Thin;
-					ICStyle.BorderBottom = NPOI.SS.UserModel.BorderStyle.Medium;
-					cell.CellStyle = ICStyle;
+					cell.CellStyle = borderedStyle(wk, styles, cell.CellStyle, NPOI.SS.UserModel.BorderStyle.Thin, NPOI.SS.UserModel.BorderStyle.Medium);
 					cell = row.Cells[4];
-					ICStyle = wk.CreateCellStyle();
-					ICStyle.CloneStyleFrom(cell.CellStyle);
-					ICStyle.BorderRight = NPOI.SS.UserModel.BorderStyle.Thin;
-					ICStyle.BorderBottom = NPOI.SS.UserModel.BorderStyle.Medium;
-					cell.CellStyle = ICStyle;
+					cell.CellStyle = borderedStyle(wk, styles, cell.CellStyle, NPOI.SS.UserModel.BorderStyle.Thin, NPOI.SS.UserModel.BorderStyle.Medium);
 					cell = row.Cells[5];
-					ICStyle = wk.CreateCellStyle();
-					ICStyle.CloneStyleFrom(cell.CellStyle);
-					ICStyle.BorderRight = NPOI.SS.UserModel.BorderStyle.Medium;
-					ICStyle.BorderBottom = NPOI.SS.UserModel.BorderStyle.Medium;
-					cell.CellStyle = ICStyle;
+					cell.CellStyle = borderedStyle(wk, styles, cell.CellStyle, NPOI.SS.UserModel.BorderStyle.Medium, NPOI.SS.UserModel.BorderStyle.Medium);
 
 					sheet1 = wk.GetSheetAt(1);
 					int index2 = 2;
@@ -702,43 +654,23 @@ namespace DwgGrillTool
 							// Only the first row of each cabinet shows its number and name,
 							// because those columns are merged down across the cabinet's rows.
 							if (tmpindex == index2) cell.SetCellValue(index);
-							ICStyle = wk.CreateCellStyle();
-							ICStyle.CloneStyleFrom(cell.CellStyle);
-							ICStyle.BorderRight = NPOI.SS.UserModel.BorderStyle.Thin;
-							ICStyle.BorderBottom = NPOI.SS.UserModel.BorderStyle.Thin;
-							cell.CellStyle = ICStyle;
+							cell.CellStyle = borderedStyle(wk, styles, cell.CellStyle, NPOI.SS.UserModel.BorderStyle.Thin, NPOI.SS.UserModel.BorderStyle.Thin);
 							//名称
 							cell = row.CreateCell(1);
 							if (tmpindex == index2) cell.SetCellValue(cab.sName);
-							ICStyle = wk.CreateCellStyle();
-							ICStyle.CloneStyleFrom(cell.CellStyle);
-							ICStyle.BorderRight = NPOI.SS.UserModel.BorderStyle.Thin;
-							ICStyle.BorderBottom = NPOI.SS.UserModel.BorderStyle.Thin;
-							cell.CellStyle = ICStyle;
+							cell.CellStyle = borderedStyle(wk, styles, cell.CellStyle, NPOI.SS.UserModel.BorderStyle.Thin, NPOI.SS.UserModel.BorderStyle.Thin);
 							//型号
 							cell = row.CreateCell(2);
 							cell.SetCellValue(pd.Type);
-							ICStyle = wk.CreateCellStyle();
-							ICStyle.CloneStyleFrom(cell.CellStyle);
-							ICStyle.BorderRight = NPOI.SS.UserModel.BorderStyle.Thin;
-							ICStyle.BorderBottom = NPOI.SS.UserModel.BorderStyle.Thin;
-							cell.CellStyle = ICStyle;
+							cell.CellStyle = borderedStyle(wk, styles, cell.CellStyle, NPOI.SS.UserModel.BorderStyle.Thin, NPOI.SS.UserModel.BorderStyle.Thin);
 							//单位
 							cell = row.CreateCell(3);
 							cell.SetCellValue("只");
-							ICStyle = wk.CreateCellStyle();
-							ICStyle.CloneStyleFrom(cell.CellStyle);
-							ICStyle.BorderRight = NPOI.SS.UserModel.BorderStyle.Thin;
-							ICStyle.BorderBottom = NPOI.SS.UserModel.BorderStyle.Thin;
-							cell.CellStyle = ICStyle;
+							cell.CellStyle = borderedStyle(wk, styles, cell.CellStyle, NPOI.SS.UserModel.BorderStyle.Thin, NPOI.SS.UserModel.BorderStyle.Thin);
 							//工程数
 							cell = row.CreateCell(4);
 							cell.SetCellValue(pd.num);
-							ICStyle = wk.CreateCellStyle();
-							ICStyle.CloneStyleFrom(cell.CellStyle);
-							ICStyle.BorderRight = NPOI.SS.UserModel.BorderStyle.Medium;
-							ICStyle.BorderBottom = NPOI.SS.UserModel.BorderStyle.Thin;
-							cell.CellStyle = ICStyle;
+							cell.CellStyle = borderedStyle(wk, styles, cell.CellStyle, NPOI.SS.UserModel.BorderStyle.Medium, NPOI.SS.UserModel.BorderStyle.Thin);
 
 							index2++;
 						}
@@ -750,39 +682,19 @@ namespace DwgGrillTool
 						}
 						//阿拉伯序号
 						cell = row.CreateCell(0);
-						ICStyle = wk.CreateCellStyle();
-						ICStyle.CloneStyleFrom(cell.CellStyle);
-						ICStyle.BorderRight = NPOI.SS.UserModel.BorderStyle.Thin;
-						ICStyle.BorderBottom = NPOI.SS.UserModel.BorderStyle.Medium;
-						cell.CellStyle = ICStyle;
+						cell.CellStyle = borderedStyle(wk, styles, cell.CellStyle, NPOI.SS.UserModel.BorderStyle.Thin, NPOI.SS.UserModel.BorderStyle.Medium);
 						//名称
 						cell = row.CreateCell(1);
-						ICStyle = wk.CreateCellStyle();
-						ICStyle.CloneStyleFrom(cell.CellStyle);
-						ICStyle.BorderRight = NPOI.SS.UserModel.BorderStyle.Thin;
-						ICStyle.BorderBottom = NPOI.SS.UserModel.BorderStyle.Medium;
-						cell.CellStyle = ICStyle;
+						cell.CellStyle = borderedStyle(wk, styles, cell.CellStyle, NPOI.SS.UserModel.BorderStyle.Thin, NPOI.SS.UserModel.BorderStyle.Medium);
 						//型号
 						cell = row.CreateCell(2);
-						ICStyle = wk.CreateCellStyle();
-						ICStyle.CloneStyleFrom(cell.CellStyle);
-						ICStyle.BorderRight = NPOI.SS.UserModel.BorderStyle.Thin;
-						ICStyle.BorderBottom = NPOI.SS.UserModel.BorderStyle.Medium;
-						cell.CellStyle = ICStyle;
+						cell.CellStyle = borderedStyle(wk, styles, cell.CellStyle, NPOI.SS.UserModel.BorderStyle.Thin, NPOI.SS.UserModel.BorderStyle.Medium);
 						//单位
 						cell = row.CreateCell(3);
-						ICStyle = wk.CreateCellStyle();
-						ICStyle.CloneStyleFrom(cell.CellStyle);
-						ICStyle.BorderRight = NPOI.SS.UserModel.BorderStyle.Thin;
-						ICStyle.BorderBottom = NPOI.SS.UserModel.BorderStyle.Medium;
-						cell.CellStyle = ICStyle;
+						cell.CellStyle = borderedStyle(wk, styles, cell.CellStyle, NPOI.SS.UserModel.BorderStyle.Thin, NPOI.SS.UserModel.BorderStyle.Medium);
 						//工程数
 						cell = row.CreateCell(4);
-						ICStyle = wk.CreateCellStyle();
-						ICStyle.CloneStyleFrom(cell.CellStyle);
-						ICStyle.BorderRight = NPOI.SS.UserModel.BorderStyle.Medium;
-						ICStyle.BorderBottom = NPOI.SS.UserModel.BorderStyle.Medium;
-						cell.CellStyle = ICStyle;
+						cell.CellStyle = borderedStyle(wk, styles, cell.CellStyle, NPOI.SS.UserModel.BorderStyle.Medium, NPOI.SS.UserModel.BorderStyle.Medium);
 
 						// Columns 0 and 1 are merged from the cabinet's first row through its
 						// closing row. For example, a cabinet with 3 types starting at row 2 uses
@@ -808,10 +720,33 @@ namespace DwgGrillTool
 					MessageBox.Show(ep.Message);
 					return;
 				}
+				finally
+				{
+					System.Threading.Thread.CurrentThread.CurrentCulture = CurrentCI;
+				}
 				//弹出导出文件
 				System.Diagnostics.Process.Start(sd.FileName);
 			}
         }
+
+		/// <summary>
+		/// The template style with the given right and bottom borders, made once per export and
+		/// shared by every cell that needs it: an .xls file holds at most 4000 styles.
+		/// </summary>
+		private static NPOI.SS.UserModel.ICellStyle borderedStyle(NPOI.SS.UserModel.IWorkbook wk, Dictionary<string, NPOI.SS.UserModel.ICellStyle> styles, NPOI.SS.UserModel.ICellStyle from, NPOI.SS.UserModel.BorderStyle right, NPOI.SS.UserModel.BorderStyle bottom)
+		{
+			string key = from.Index + "," + right + "," + bottom;
+			NPOI.SS.UserModel.ICellStyle style;
+			if (!styles.TryGetValue(key, out style))
+			{
+				style = wk.CreateCellStyle();
+				style.CloneStyleFrom(from);
+				style.BorderRight = right;
+				style.BorderBottom = bottom;
+				styles[key] = style;
+			}
+			return style;
+		}
 
     }
 }

@@ -15,17 +15,18 @@ namespace SpTools
 
         /// <summary>
         /// Sends the BOM DataSet to the quotation application over an IPC channel; returns false
-        /// only when no channel name is stored in the registry.
+        /// when no channel name is stored in the registry or the send fails.
         /// </summary>
         public bool InsertExWinner(DataSet spData)
         {
+            IpcChannel chnnel = null;
             try
             {
                 IDictionary dictionary = new Hashtable();
                 // RegisterChannel rejects a name already registered, so each call uses "channel2"
                 // plus a 17-digit millisecond timestamp.
                 dictionary["name"] = "channel2" + DateTime.Now.ToString("yyyyMMddHHmmssfff");
-                IpcChannel chnnel = new IpcChannel(dictionary, null, null);
+                chnnel = new IpcChannel(dictionary, null, null);
                 ChannelServices.RegisterChannel(chnnel, Type.GetType("Mono.Runtime") == null); // mono cannot secure an IpcChannel
 
                 string spChannel = "";
@@ -35,6 +36,7 @@ namespace SpTools
                 if (Key != null)
                 {
                     spChannel = (string)Key.GetValue("ExWinnerChannel");
+                    Key.Close();
                 }
                 if (spChannel == "" || spChannel == null)
                 {
@@ -45,12 +47,17 @@ namespace SpTools
                 // This is a cross-process call, so errors from the remote side arrive in the catch
                 // below.
                 objRemote.InsertExWinner2(spData);
-                ChannelServices.UnregisterChannel(chnnel);
             }
             catch (System.Exception e)
             {
                 string msg = e.Message + " 源：" + e.Source + " 方法：" + e.TargetSite.Name;
                 MessageBox.Show(msg);
+                return false;
+            }
+            finally
+            {
+                // The channel is registered for this call only, whatever way it ends.
+                if (chnnel != null) ChannelServices.UnregisterChannel(chnnel);
             }
             return true;
         }
@@ -62,11 +69,12 @@ namespace SpTools
         public bool IsExcelActiveSheet()
         {
             bool retVal = false;
+            IpcChannel chnnel = null;
             try
             {
                 IDictionary dictionary = new Hashtable();
                 dictionary["name"] = "channel2" + DateTime.Now.ToString("yyyyMMddHHmmssfff");
-                IpcChannel chnnel = new IpcChannel(dictionary, null, null);
+                chnnel = new IpcChannel(dictionary, null, null);
                 ChannelServices.RegisterChannel(chnnel, Type.GetType("Mono.Runtime") == null); // mono cannot secure an IpcChannel
 
                 string spChannel = "";
@@ -74,6 +82,7 @@ namespace SpTools
                 if (Key != null)
                 {
                     spChannel = (string)Key.GetValue("ExWinnerChannel");
+                    Key.Close();
                 }
                 if (spChannel == "" || spChannel == null)
                 {
@@ -83,13 +92,16 @@ namespace SpTools
                 //ipc://portName/objectName
                 IRemoteObject objRemote = (IRemoteObject)Activator.GetObject(typeof(IRemoteObject), "ipc://" + spChannel + "/ExWinnerRemoteObject.rem");
                 retVal = objRemote.IsExcelActiveSheet();
-                ChannelServices.UnregisterChannel(chnnel);
 
             }
             catch (System.Exception)
             {
                 System.Windows.Forms.MessageBox.Show("亲，别着急！登陆ExWinner打开报价工程后再来导吧！");
                 return retVal;
+            }
+            finally
+            {
+                if (chnnel != null) ChannelServices.UnregisterChannel(chnnel);
             }
             return retVal;
         }
