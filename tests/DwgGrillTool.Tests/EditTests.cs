@@ -40,6 +40,9 @@ namespace DwgGrillTool.Tests
             grid.Rows[0].Cells[0].Value = "ZN63-12/630";
             Drive.Call(form, "dataGridView1_CellEndEdit", null, new DataGridViewCellEventArgs(0, 0));
             Assert.Equal("ZN63-12/630=7", pd.Type + "=" + pd.num);
+            grid.Rows[0].Cells[0].Value = null;
+            Drive.Call(form, "dataGridView1_CellEndEdit", null, new DataGridViewCellEventArgs(0, 0));
+            Assert.Equal("", pd.Type);
             form.Close();
         }
 
@@ -108,10 +111,11 @@ namespace DwgGrillTool.Tests
         {
             string path = Drive.Drawing();
             File.WriteAllText(path, "0\nSECTION\n2\nENTITIES\n0\nTEXT\n10\nx\n");
-            DwgTool form = new DwgTool(new string[0]);
-            form.Show();
+            DwgTool form = Drive.Open(Drive.Drawing());
             Assert.Equal(2, Drive.Reopen(form, path, DialogResult.OK));
             Assert.Null(form.database);
+            // The drawing shown before goes with its database: no device is left to paint it.
+            Assert.Null(Drive.Get<object>(form, "helperDevice"));
             File.Copy(path, Path.ChangeExtension(path, ".dwg"));
             Assert.Equal(2, Drive.Reopen(form, Path.ChangeExtension(path, ".dwg"), DialogResult.OK));
             Assert.Null(form.database);

@@ -58,6 +58,12 @@ namespace DwgGrillTool.Tests
             Drive.Pick(form, 100, 360);
             Assert.Equal("ZN63-12=2;JDZ10 10/0.1=1", Types(cab));
             Assert.Equal(TxtType.UNUSED, form.dumper.textArray.First(t => t.sVal == "LZZBJ9-10").txtType);
+
+            // Taking out a whole multi-label component keeps the group's old count, as a single
+            // label does.
+            cab.pdListInfoArray[1].oldNum = 2;
+            Drive.Box(form, 175, 318, 96, 326);
+            Assert.Equal("ZN63-12=2;JDZ10 10/0.1=2", Types(cab));
             form.Close();
         }
 
@@ -110,6 +116,29 @@ namespace DwgGrillTool.Tests
             Assert.Equal(new[] { "1AH|ZN63-12|2", "|LZZBJ9-10|1", "|JDZ10 10/0.1|1", "||", "2AH|ZN63-12|1", "|HY5WS|1", "||" }, rows);
             Assert.Equal(5, boms.NumMergedRegions); // the template merges its title row
             Assert.Equal(5, boms.GetMergedRegion(1).LastRow);
+        }
+
+        [Fact]
+        public void ExportXlsTakesSeveralHundredComponentRows()
+        {
+            string path = Drive.Drawing();
+            DwgTool form = Drive.Open(path);
+            Drive.PickAll(form);
+            for (int i = 0; i < 900; i++)
+                form.cabList[1].pdListInfoArray.Add(new pdListInfo { Type = "T" + i, num = 1 });
+            try
+            {
+                Assert.Equal(1, Drive.Answer(DialogResult.OK, () => Drive.Call(form, "exportXls")));
+            }
+            catch (System.ComponentModel.Win32Exception)
+            {
+            }
+            form.Close();
+            using (FileStream fs = File.OpenRead(Path.ChangeExtension(path, ".xls")))
+            {
+                IRow last = new HSSFWorkbook(fs).GetSheetAt(1).GetRow(907);
+                Assert.Equal("T899|1", last.GetCell(2).ToString() + "|" + last.GetCell(4).ToString());
+            }
         }
     }
 }
