@@ -49,7 +49,7 @@ namespace UploadFiles.Tests
         }
 
         // Price in C3; cabinet rows read from sheet rows 6 to 11 (the range's first and last rows are not read); cabinet count 2 in F14.
-        static string Book(string dir, string price)
+        static string Book(string dir, string price, Action<ISheet> more = null)
         {
             var wb = new XSSFWorkbook();
             ISheet sh = wb.CreateSheet("Q");
@@ -63,6 +63,7 @@ namespace UploadFiles.Tests
             Name(wb, "cabinetData" + Cab.ToString("N"), "Q!$A$5:$Q$12");
             Set(sh, 13, 5, 2);
             Name(wb, "cabinetReserve" + Cab.ToString("N"), "Q!$A$13:$F$14");
+            if (more != null) more(sh);
             string file = Path.Combine(dir, "quote.xlsx");
             using (var fs = File.Create(file)) wb.Write(fs);
             return file;
@@ -124,6 +125,20 @@ namespace UploadFiles.Tests
             DataSet result = ExcelDataSource.GetExcelData(Book(dir, cell), ds);
             Assert.Equal("", ds.Tables["T_ProjectInfo"].Rows[0]["F_price"]);
             CheckResult(result, price);
+            Directory.Delete(dir, true);
+        }
+
+        [Fact]
+        public void BomRowsKeepATextQuantityAndAModelBuiltByFormula()
+        {
+            string dir = NewDir();
+            DataSet result = ExcelDataSource.GetExcelData(Book(dir, "1", sh =>
+            {
+                Set(sh, 6, 1, "接地排"); Set(sh, 6, 2, "=\"TMY-\"&\"40\""); Set(sh, 6, 5, "若干");
+                sh.Workbook.GetCreationHelper().CreateFormulaEvaluator().EvaluateFormulaCell(sh.GetRow(6).GetCell(2));
+            }), NewDs());
+            DataRow row = result.Tables["T_BOM"].Select("F_OrderID = 2").Single();
+            Assert.Equal("接地排 TMY-40 0", string.Join(" ", row["F_Name"], row["F_Model"], row["F_Numbers"]));
             Directory.Delete(dir, true);
         }
 

@@ -110,6 +110,7 @@ namespace UploadFiles
                         }
                         catch (Exception ex)
                         {
+                            log.Error(null, ex);
                             Console.WriteLine(ex.Message);
                         }
                     }

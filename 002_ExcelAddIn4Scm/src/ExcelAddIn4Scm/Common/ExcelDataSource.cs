@@ -220,36 +220,37 @@ namespace ExcelAddIn4Scm.Common
 
                     excelCell = excelRow.GetCell((int)CabinetColumn.numbersColumn - 1, MissingCellPolicy.CREATE_NULL_AS_BLANK);
                     dto.F_Numbers = 0.0;
+                    double number;
                     if (!string.IsNullOrEmpty(GetValue(excelCell)))
                     {
-                        // double.Parse uses the current culture and throws on text, which drops
-                        // the whole row through the empty catch below.
-                        dto.F_Numbers = double.Parse(GetValue(excelCell));
+                        // Numbers are read in the current culture; a cell that holds no number is
+                        // read like a blank one, so the row is kept.
+                        if (double.TryParse(GetValue(excelCell), out number)) dto.F_Numbers = number;
                     }
 
                     excelCell = excelRow.GetCell((int)CabinetColumn.costPriceColumn - 1, MissingCellPolicy.CREATE_NULL_AS_BLANK);
                     dto.F_Cost_Price = 0.0;
                     if (!String.IsNullOrEmpty(GetValue(excelCell)))
                     {
-                        dto.F_Cost_Price = double.Parse(GetValue(excelCell));
+                        if (double.TryParse(GetValue(excelCell), out number)) dto.F_Cost_Price = number;
                     }
 
                     excelCell = excelRow.GetCell((int)CabinetColumn.quotingDiscountColumn - 1, MissingCellPolicy.CREATE_NULL_AS_BLANK);
                     if (!String.IsNullOrEmpty(GetValue(excelCell)))
                     {
-                        dto.F_QuoteDiscount = double.Parse(GetValue(excelCell));
+                        if (double.TryParse(GetValue(excelCell), out number)) dto.F_QuoteDiscount = number;
                     }
 
                     excelCell = excelRow.GetCell((int)CabinetColumn.marked_PriceColumn - 1, MissingCellPolicy.CREATE_NULL_AS_BLANK);
                     if (!String.IsNullOrEmpty(GetValue(excelCell)))
                     {
-                        dto.F_Marked_Price = double.Parse(GetValue(excelCell));
+                        if (double.TryParse(GetValue(excelCell), out number)) dto.F_Marked_Price = number;
                     }
 
                     excelCell = excelRow.GetCell((int)CabinetColumn.discountColumn - 1, MissingCellPolicy.CREATE_NULL_AS_BLANK);
                     if (!String.IsNullOrEmpty(GetValue(excelCell)))
                     {
-                        dto.F_Discount = double.Parse(GetValue(excelCell));
+                        if (double.TryParse(GetValue(excelCell), out number)) dto.F_Discount = number;
                     }
 
                     // The discount cell is read again for its formula; a formula not starting with
@@ -284,13 +285,13 @@ namespace ExcelAddIn4Scm.Common
                     excelCell = excelRow.GetCell((int)CabinetColumn.totalPriceColumn - 1, MissingCellPolicy.CREATE_NULL_AS_BLANK);
                     if (!string.IsNullOrEmpty(GetValue(excelCell)))
                     {
-                        dto.F_TotalPrice = double.Parse(GetValue(excelCell));
+                        if (double.TryParse(GetValue(excelCell), out number)) dto.F_TotalPrice = number;
                     }
 
                     excelCell = excelRow.GetCell((int)CabinetColumn.market_PriceColumn - 1, MissingCellPolicy.CREATE_NULL_AS_BLANK);
                     if (!string.IsNullOrEmpty(GetValue(excelCell)))
                     {
-                        dto.F_Market_Price = double.Parse(GetValue(excelCell));
+                        if (double.TryParse(GetValue(excelCell), out number)) dto.F_Market_Price = number;
                     }
 
                     lsBom.Add(dto);
@@ -306,8 +307,8 @@ namespace ExcelAddIn4Scm.Common
         }
 
         /// <summary>
-        /// Turns a cell into text. Formula cells give their cached numeric result, so a text-result
-        /// formula throws and yields an empty string; dates come back as yyyy-MM-dd.
+        /// Turns a cell into text. Formula cells give their cached result, text or number; dates
+        /// come back as yyyy-MM-dd.
         /// </summary>
         public static string GetValue(ICell cell)
         {
@@ -320,7 +321,7 @@ namespace ExcelAddIn4Scm.Common
                         value = cell.StringCellValue;
                         break;
                     case CellType.Formula:
-                        value = cell.NumericCellValue.ToString();
+                        value = cell.CachedFormulaResultType == CellType.String ? cell.StringCellValue : cell.NumericCellValue.ToString();
                         break;
                     case CellType.Numeric:
                         if (DateUtil.IsCellDateFormatted(cell))
@@ -382,8 +383,7 @@ namespace ExcelAddIn4Scm.Common
                     {
                         IName name = workbook.GetNameAt(j);
                         // The cabinet's quantity is read from cell index 5, column F, of the
-                        // range's end row; unreadable text leaves the multiplier at 0 since
-                        // TryParse resets it.
+                        // range's end row; a blank or unreadable cell counts as 1.
                         if (name.NameName.StartsWith("cabinetReserve"))
                         {
                             string strRefersTo = name.RefersToFormula;
@@ -397,7 +397,7 @@ namespace ExcelAddIn4Scm.Common
                                 ICell excelCell = countRow.GetCell(5, MissingCellPolicy.CREATE_NULL_AS_BLANK);
                                 string ss = GetValue(excelCell);
                                 double s = 1.0;
-                                double.TryParse(ss, out s);
+                                if (!double.TryParse(ss, out s)) s = 1.0;
                                 cabinetCount += s;
                                 projectTreeId = GetGUIDFromName(name.NameName, "cabinetReserve").ToString();
 
