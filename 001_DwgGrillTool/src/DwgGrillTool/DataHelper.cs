@@ -119,6 +119,7 @@ namespace DwgGrillTool
 						byte[] array;
 						try {
 							array = mD5CryptoServiceProvider.ComputeHash (fileStream);
+							fileStream.Flush ();
 						} finally {
 							fileStream.Close ();
 						}
@@ -155,7 +156,8 @@ namespace DwgGrillTool
 			try {
 				BinaryFormatter binaryFormatter = new BinaryFormatter ();
 				binaryFormatter.Binder = new TmpDataBinder ();
-				return (ArrayList)binaryFormatter.Deserialize (fileStream);
+				ArrayList result = (ArrayList)binaryFormatter.Deserialize (fileStream);
+				return result;
 			} finally {
 				fileStream.Close ();
 			}
