@@ -55,20 +55,20 @@ namespace DwgGrillTool.Tests
             DataGridView grid = Drive.Get<DataGridView>(form, "dataGridView1");
             grid.ClearSelection();
             grid.Rows[1].Selected = true;
-            Drive.Call(form, "toolStripMenuItem_DEL_Click", null, null);
+            Drive.Call(form, "deleteComponentsItem_Click", null, null);
             Assert.Equal(new[] { "ZN63-12", "JDZ10 10/0.1" }, form.cabList[0].pdListInfoArray.Select(p => p.Type));
             Assert.Equal(TxtType.UNUSED, form.dumper.textArray.First(t => t.sVal == "LZZBJ9-10").txtType);
 
             Drive.Select(form, 1);
-            Drive.Answer(DialogResult.Yes, () => Drive.Call(form, "toolStripMenuItem4_Click", null, null));
+            Drive.Answer(DialogResult.Yes, () => Drive.Call(form, "deleteCabinetItem_Click", null, null));
             Assert.Equal(new[] { "1AH" }, form.cabList.Select(c => c.sName));
             Assert.Equal(1, tree.Nodes[0].Nodes.Count);
             Assert.Equal(TxtType.UNUSED, form.dumper.textArray.First(t => t.sVal == "2AH").txtType);
 
             // Clearing asks first; No keeps everything.
-            Drive.Answer(DialogResult.No, () => Drive.Call(form, "ToolStripMenuItem3_Click", null, null));
+            Drive.Answer(DialogResult.No, () => Drive.Call(form, "clearCabinetsItem_Click", null, null));
             Assert.Single(form.cabList);
-            Drive.Answer(DialogResult.Yes, () => Drive.Call(form, "ToolStripMenuItem3_Click", null, null));
+            Drive.Answer(DialogResult.Yes, () => Drive.Call(form, "clearCabinetsItem_Click", null, null));
             Assert.Empty(form.cabList);
             Assert.Equal(0, tree.Nodes[0].Nodes.Count);
             Assert.All(form.dumper.textArray, t => Assert.Equal(TxtType.UNUSED, t.txtType));
@@ -83,7 +83,7 @@ namespace DwgGrillTool.Tests
             Drive.Pick(form, 300, 400);
             form.stopPick();
             AdvTree tree = Drive.Select(form, 0);
-            Drive.Call(form, "toolStripMenuItem7_Click", null, null);
+            Drive.Call(form, "rePickNameItem_Click", null, null);
             Assert.Equal(3, form.iPickFlag);
             Drive.Pick(form, 300, 360);
             Assert.Equal("HY5WS", form.cabList[0].sName);
@@ -98,7 +98,7 @@ namespace DwgGrillTool.Tests
         public void AddingACabinetByNameAsksForItAndStartsComponentPicking()
         {
             DwgTool form = Drive.Open(Drive.Drawing());
-            Drive.Answer(DialogResult.OK, () => Drive.Call(form, "ToolStripMenuItem5_Click", null, null), " 3AH ");
+            Drive.Answer(DialogResult.OK, () => Drive.Call(form, "addCabinetItem_Click", null, null), " 3AH ");
             Assert.Equal("3AH", form.cabList.Single().sName);
             Assert.Equal("3AH", Drive.Get<AdvTree>(form, "advTree1").SelectedNode.Text);
             Assert.Equal(2, form.iPickFlag);

@@ -60,11 +60,11 @@ namespace DwgGrillTool.Tests
                 // The export button sends on its own thread, then enables the window again on the
                 // UI thread.
                 Quotation.Received = null;
-                Control button = Drive.Get<Control>(form, "buttonX1");
+                Control button = Drive.Get<Control>(form, "quotationButton");
                 Control.CheckForIllegalCrossThreadCalls = true;
                 try
                 {
-                    Drive.Call(form, "buttonX1_Click", null, null);
+                    Drive.Call(form, "quotationButton_Click", null, null);
                     Assert.False(button.Enabled);
                     for (int i = 0; i < 100 && !button.Enabled; i++)
                     {

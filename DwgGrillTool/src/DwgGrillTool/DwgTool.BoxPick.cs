@@ -18,8 +18,8 @@ namespace DwgGrillTool
             picDbl.Image = Properties.Resources.dblClick;
             picDbl.SizeMode = PictureBoxSizeMode.AutoSize;
             picDbl.Visible = false;
-            picDbl.DoubleClick += new EventHandler(pictureBox9_DoubleClick);
-            pictureBox9.Controls.Add(picDbl);
+            picDbl.DoubleClick += new EventHandler(openDrawingPicture_DoubleClick);
+            openDrawingPicture.Controls.Add(picDbl);
             labelTitle.Text = "";
             label1.Text = "提示：双击图纸区域可以打开CAD图纸。";
         }
@@ -79,7 +79,7 @@ namespace DwgGrillTool
                 {
                     using (Teigha.GraphicsSystem.View v = helperDevice.ActiveView)
                     {
-                        dollyEx(v, e.X - ex, e.Y - ey);
+                        dollyEx(v, e.X - mouseX, e.Y - mouseY);
                     }
                     paintPanel1();
                 }
@@ -90,14 +90,14 @@ namespace DwgGrillTool
                     paintPanel1();
                 }
             }
-            ex = e.X;
-            ey = e.Y;
+            mouseX = e.X;
+            mouseY = e.Y;
         }
 
         private void panel1_MouseUp(object sender, MouseEventArgs e)
         {
-            ex = e.X;
-            ey = e.Y;
+            mouseX = e.X;
+            mouseY = e.Y;
             isPan = false;
             if (e.Button == MouseButtons.Left && isSelectRect && helperDevice != null)
             {
@@ -145,9 +145,9 @@ namespace DwgGrillTool
                     bSelZoom = false;
                     stopPick();
                 }
-                else if (Math.Abs(e.X - bx) <= 2 && Math.Abs(e.Y - by) <= 2)
+                else if (Math.Abs(e.X - downX) <= 2 && Math.Abs(e.Y - downY) <= 2)
                 {
-                    contextMenuStrip3.Show(panel1, e.Location);
+                    drawingMenu.Show(panel1, e.Location);
                 }
             }
         }

@@ -366,12 +366,12 @@ namespace DwgGrillTool
         {
         }
 
-        private void pictureBox1_Click(object sender, EventArgs e)
+        private void closePicture_Click(object sender, EventArgs e)
         {
             this.Close();
         }
 
-        private void pictureBox2_Click(object sender, EventArgs e)
+        private void maximizePicture_Click(object sender, EventArgs e)
         {
             if (WindowState == FormWindowState.Normal)
             {
@@ -387,7 +387,7 @@ namespace DwgGrillTool
             Refresh();
         }
 
-        private void pictureBox3_Click(object sender, EventArgs e)
+        private void minimizePicture_Click(object sender, EventArgs e)
         {
             WindowState = FormWindowState.Minimized;
         }
@@ -399,14 +399,14 @@ namespace DwgGrillTool
 
         #region 移动窗体
 
-        private void panel2_MouseDown(object sender, MouseEventArgs e)
+        private void titlePanel_MouseDown(object sender, MouseEventArgs e)
         {
             // The cursor offset inside the form is stored so that dragging keeps the same spot
             // under the cursor.
             mPoint.X = this.PointToClient(Control.MousePosition).X;
             mPoint.Y = this.PointToClient(Control.MousePosition).Y;
         }
-        private void panel2_MouseMove(object sender, MouseEventArgs e)
+        private void titlePanel_MouseMove(object sender, MouseEventArgs e)
         {
             if (e.Button == MouseButtons.Left)
             {
@@ -432,65 +432,65 @@ namespace DwgGrillTool
             }
         }
 
-        private void panel2_MouseDoubleClick(object sender, MouseEventArgs e)
+        private void titlePanel_MouseDoubleClick(object sender, MouseEventArgs e)
         {
-            pictureBox2_Click(sender, new EventArgs());
+            maximizePicture_Click(sender, new EventArgs());
         }
 
         private void splitContainer1_Panel1_MouseDoubleClick(object sender, MouseEventArgs e)
         {
-            pictureBox2_Click(sender, new EventArgs());
+            maximizePicture_Click(sender, new EventArgs());
         }
         #endregion
 		
 		#region 屏柜节点菜单功能
 
-        private void contextMenuStrip1_Opening(object sender, System.ComponentModel.CancelEventArgs e)
+        private void treeMenu_Opening(object sender, System.ComponentModel.CancelEventArgs e)
         {
-            toolStripMenuItem1.Visible = false;
-            toolStripMenuItem2.Visible = false;
-            ToolStripMenuItem3.Visible = false;
-            toolStripMenuItem4.Visible = false;
-            ToolStripMenuItem5.Visible = false;
-            ToolStripMenuItem6.Visible = false;
-            toolStripMenuItem7.Visible = false;
+            pickCabinetItem.Visible = false;
+            pickComponentsItem.Visible = false;
+            clearCabinetsItem.Visible = false;
+            deleteCabinetItem.Visible = false;
+            addCabinetItem.Visible = false;
+            renameCabinetItem.Visible = false;
+            rePickNameItem.Visible = false;
 
             // SelectedNode is assumed non-null here. Level 0 is the root, and level 1 nodes are
             // cabinets carrying a cabInfo in Tag.
             if (advTree1.SelectedNode.Level == 0)
             {
-                toolStripMenuItem11.Visible = true;
+                openDrawingItem.Visible = true;
 
             }
             else
             {
-                toolStripMenuItem11.Visible = false;
+                openDrawingItem.Visible = false;
             }
 
             // Picking commands are shown only while a drawing database is loaded.
             if ((advTree1.SelectedNode.Level == 0) && (database != null))
             {
                 {
-                    toolStripMenuItem1.Visible = true;//END 3.28
+                    pickCabinetItem.Visible = true;//END 3.28
 
-                    toolStripMenuItem2.Visible = false;
+                    pickComponentsItem.Visible = false;
                     if (advTree1.Nodes[0].Nodes.Count > 0)
                     {
-                        ToolStripMenuItem3.Visible = true;
+                        clearCabinetsItem.Visible = true;
                     }
-                    ToolStripMenuItem5.Visible = true;
+                    addCabinetItem.Visible = true;
                 }
             }
             else if ((advTree1.SelectedNode.Level == 1) && (database != null))
             {
-                toolStripMenuItem1.Visible = false;
-                toolStripMenuItem2.Visible = true;
-                toolStripMenuItem4.Visible = true;
-                toolStripMenuItem7.Visible = true;
+                pickCabinetItem.Visible = false;
+                pickComponentsItem.Visible = true;
+                deleteCabinetItem.Visible = true;
+                rePickNameItem.Visible = true;
                 cabInfo cab= (cabInfo)(advTree1.SelectedNode.Tag);
                 if (cab != null)
                 {
-                    ToolStripMenuItem6.Visible = true;
+                    renameCabinetItem.Visible = true;
                 }
             }
         }
@@ -519,12 +519,12 @@ namespace DwgGrillTool
 
         }
 
-        private void toolStripMenuItem1_Click(object sender, EventArgs e)
+        private void pickCabinetItem_Click(object sender, EventArgs e)
         {
-            // Adding more cabinets is refused once MAXPICKVAULE is reached.
-            if (cabList.Count >= MAXPICKVAULE)
+            // Adding more cabinets is refused once MAXPICKVALUE is reached.
+            if (cabList.Count >= MAXPICKVALUE)
             {
-                MessageBox.Show(string.Format("屏柜数量太多了(>{0}台)，请先提交已拾取屏柜，清空列表之后再扒吧！", MAXPICKVAULE.ToString()), "利驰CAD扒图", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                MessageBox.Show(string.Format("屏柜数量太多了(>{0}台)，请先提交已拾取屏柜，清空列表之后再扒吧！", MAXPICKVALUE.ToString()), "利驰CAD扒图", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 return;
             }
             stopPick();
@@ -535,13 +535,13 @@ namespace DwgGrillTool
             }
         }
 
-        private void toolStripMenuItem2_Click(object sender, EventArgs e)
+        private void pickComponentsItem_Click(object sender, EventArgs e)
         {
             stopPick();
             if(advTree1.SelectedNode.Level==1) startPickBom();
         }
 
-        private void ToolStripMenuItem3_Click(object sender, EventArgs e)
+        private void clearCabinetsItem_Click(object sender, EventArgs e)
         {
             // The default button is No, so pressing Enter does not delete everything.
             if (MessageBox.Show("此操作会删除所有屏柜，确认？", "利驰CAD扒图", MessageBoxButtons.YesNo, MessageBoxIcon.Question,MessageBoxDefaultButton.Button2) == DialogResult.No) return;
@@ -576,7 +576,7 @@ namespace DwgGrillTool
             panel1.Invalidate();
         }
 
-        private void toolStripMenuItem4_Click(object sender, EventArgs e)
+        private void deleteCabinetItem_Click(object sender, EventArgs e)
         {
             if (MessageBox.Show("确认删除选中屏柜？", "利驰CAD扒图", MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.No) return;
             // The level check runs after the confirmation, so confirming with the root selected
@@ -616,12 +616,12 @@ namespace DwgGrillTool
             }
         }
 
-        private void ToolStripMenuItem5_Click(object sender, EventArgs e)
+        private void addCabinetItem_Click(object sender, EventArgs e)
         {
             string tmpInput;
-            if (cabList.Count >= MAXPICKVAULE)
+            if (cabList.Count >= MAXPICKVALUE)
             {
-                MessageBox.Show(string.Format("屏柜数量太多了(>{0}台)，请先提交已拾取屏柜，清空列表之后再扒吧！", MAXPICKVAULE.ToString()), "利驰CAD扒图", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                MessageBox.Show(string.Format("屏柜数量太多了(>{0}台)，请先提交已拾取屏柜，清空列表之后再扒吧！", MAXPICKVALUE.ToString()), "利驰CAD扒图", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 return;
             }
 
@@ -645,7 +645,7 @@ namespace DwgGrillTool
             }
         }
 
-        private void ToolStripMenuItem6_Click(object sender, EventArgs e)
+        private void renameCabinetItem_Click(object sender, EventArgs e)
         {
             if (advTree1.SelectedNode.Level == 1)
             {
@@ -653,7 +653,7 @@ namespace DwgGrillTool
             }
         }
 
-        private void toolStripMenuItem7_Click(object sender, EventArgs e)
+        private void rePickNameItem_Click(object sender, EventArgs e)
         {
             stopPick();
             rePickCabName();
@@ -701,7 +701,7 @@ namespace DwgGrillTool
         {
             if (e.Button == MouseButtons.Right && dataGridView1.Rows[e.RowIndex].Selected)
             {
-                contextMenuStrip2.Show(Control.MousePosition);
+                gridMenu.Show(Control.MousePosition);
             }
         }
 

@@ -30,7 +30,7 @@ namespace DwgGrillTool
         /// back-references are cleared, so it can be picked again and is not held by the removed
         /// list.
         /// </summary>
-        private void toolStripMenuItem_DEL_Click(object sender, EventArgs e)
+        private void deleteComponentsItem_Click(object sender, EventArgs e)
         {
             // Each row's Tag must be a pdListInfo whose cab is set, or the cast or the Remove call
             // fails.
@@ -110,22 +110,22 @@ namespace DwgGrillTool
 
         private void labelTitle_MouseDown(object sender, MouseEventArgs e)
         {
-            panel2_MouseDown(sender, e);
+            titlePanel_MouseDown(sender, e);
         }
 
         private void labelTitle_MouseMove(object sender, MouseEventArgs e)
         {
-            panel2_MouseMove(sender, e);
+            titlePanel_MouseMove(sender, e);
         }
 
-        private void pictureBox4_MouseDown(object sender, MouseEventArgs e)
+        private void logoPicture_MouseDown(object sender, MouseEventArgs e)
         {
-            panel2_MouseDown(sender, e);
+            titlePanel_MouseDown(sender, e);
         }
 
-        private void pictureBox4_MouseMove(object sender, MouseEventArgs e)
+        private void logoPicture_MouseMove(object sender, MouseEventArgs e)
         {
-            panel2_MouseMove(sender, e);
+            titlePanel_MouseMove(sender, e);
         }
 
 
@@ -294,7 +294,7 @@ namespace DwgGrillTool
                     // still gets one.
                     if (node.Level == 1 && database == null)
                         return;
-                    contextMenuStrip1.Show(advTree1, e.Location);
+                    treeMenu.Show(advTree1, e.Location);
                 }
             }
         }
@@ -350,36 +350,36 @@ namespace DwgGrillTool
             }
         }
 
-        private void pictureBox10_Click(object sender, EventArgs e)
+        private void fullScreenPicture_Click(object sender, EventArgs e)
         {
             splitContainer1.Panel1Collapsed = !splitContainer1.Panel1Collapsed;
             if (splitContainer1.Panel1Collapsed)
             {
-                pictureBox6.Visible = true;
+                smallLogoPicture.Visible = true;
                 labelTitle.Location = new Point(98, 4);
-                pictureBox10.Image = Properties.Resources.缩小2;
+                fullScreenPicture.Image = Properties.Resources.缩小2;
             }
             else
             {
-                pictureBox6.Visible = false;
+                smallLogoPicture.Visible = false;
                 labelTitle.Location = new Point(4, 4);
-                pictureBox10.Image = Properties.Resources.全屏;
+                fullScreenPicture.Image = Properties.Resources.全屏;
             }
         }
 
-        private void toolStripMenuItem8_Click(object sender, EventArgs e)
+        private void drawingPickCabinetItem_Click(object sender, EventArgs e)
         {
-            // Refuses new picks once MAXPICKVAULE cabinets exist, and asks the user to submit and
+            // Refuses new picks once MAXPICKVALUE cabinets exist, and asks the user to submit and
             // clear the list first.
-            if (cabList.Count >= MAXPICKVAULE)
+            if (cabList.Count >= MAXPICKVALUE)
             {
-                MessageBox.Show(string.Format("屏柜数量太多了(>{0}台)，请先提交已拾取屏柜，清空列表之后再扒吧！", MAXPICKVAULE.ToString()), "示例CAD扒图", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                MessageBox.Show(string.Format("屏柜数量太多了(>{0}台)，请先提交已拾取屏柜，清空列表之后再扒吧！", MAXPICKVALUE.ToString()), "示例CAD扒图", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
             }
             else
                 startPick();
         }
 
-        private void toolStripMenuItem10_Click(object sender, EventArgs e)
+        private void drawingOpenItem_Click(object sender, EventArgs e)
         {
             openDwg();
         }
@@ -389,31 +389,31 @@ namespace DwgGrillTool
         /// Picking and zoom need an open drawing, clearing needs at least one cabinet, and the
         /// cabinet items need the click to fall inside a cabinet.
         /// </summary>
-        private void contextMenuStrip3_Opening(object sender, CancelEventArgs e)
+        private void drawingMenu_Opening(object sender, CancelEventArgs e)
         {
-            toolStripMenuItem8.Visible = false;
-            toolStripMenuItem9.Visible = false;
-            toolStripMenuItem12.Visible = false;
-            toolStripMenuItem13.Visible = false;
-            toolStripMenuItem14.Visible = false;
-            ToolStripMenuItem.Visible = false;
+            drawingPickCabinetItem.Visible = false;
+            drawingPickComponentsItem.Visible = false;
+            drawingRePickNameItem.Visible = false;
+            drawingDeleteCabinetItem.Visible = false;
+            drawingClearCabinetsItem.Visible = false;
+            zoomWindowItem.Visible = false;
 
             if (database != null)
             {
-                toolStripMenuItem8.Visible = true;
-                ToolStripMenuItem.Visible = true;
+                drawingPickCabinetItem.Visible = true;
+                zoomWindowItem.Visible = true;
             }
             else
                 return;
 
             if (cabList.Count > 0)
             {
-                toolStripMenuItem14.Visible = true;
+                drawingClearCabinetsItem.Visible = true;
             }
 
-            // ex and ey are turned into world coordinates. The first cabinet whose non-empty
+            // mouseX and mouseY are turned into world coordinates. The first cabinet whose non-empty
             // extents strictly contain that point is selected. Points on the border do not count.
-            Teigha.Geometry.Point3d wcsPos = toEyeToWorld(ex, ey);
+            Teigha.Geometry.Point3d wcsPos = toEyeToWorld(mouseX, mouseY);
 
             foreach (DevComponents.AdvTree.Node node in advTree1.Nodes[0].Nodes)
             {
@@ -426,9 +426,9 @@ namespace DwgGrillTool
                     {
                         advTree1.SelectedNode = node;
 
-                        toolStripMenuItem9.Visible = true;
-                        toolStripMenuItem12.Visible = true;
-                        toolStripMenuItem13.Visible = true;
+                        drawingPickComponentsItem.Visible = true;
+                        drawingRePickNameItem.Visible = true;
+                        drawingDeleteCabinetItem.Visible = true;
                         break;
                     }
                 }
@@ -436,12 +436,12 @@ namespace DwgGrillTool
             }
         }
 
-        private void pictureBox9_DoubleClick(object sender, EventArgs e)
+        private void openDrawingPicture_DoubleClick(object sender, EventArgs e)
         {
             openDwg();
         }
 
-        private void toolStripMenuItem11_Click(object sender, EventArgs e)
+        private void openDrawingItem_Click(object sender, EventArgs e)
         {
             openDwg();
         }
@@ -454,58 +454,58 @@ namespace DwgGrillTool
             }
         }
 
-        private void pictureBox1_MouseHover(object sender, EventArgs e)
+        private void closePicture_MouseHover(object sender, EventArgs e)
         {
-            myTip.Show("关闭", pictureBox1, -25, 20, 1000);
+            myTip.Show("关闭", closePicture, -25, 20, 1000);
         }
 
-        private void pictureBox2_MouseHover(object sender, EventArgs e)
+        private void maximizePicture_MouseHover(object sender, EventArgs e)
         {
             if (WindowState == FormWindowState.Maximized)
             {
-                myTip.Show("退出最大化", pictureBox2, -55, 20, 500);
+                myTip.Show("退出最大化", maximizePicture, -55, 20, 500);
             }
             else
             {
-                myTip.Show("最大化", pictureBox2, -35, 20, 500);
+                myTip.Show("最大化", maximizePicture, -35, 20, 500);
             }
         }
 
-        private void pictureBox3_MouseHover(object sender, EventArgs e)
+        private void minimizePicture_MouseHover(object sender, EventArgs e)
         {
-            myTip.Show("最小化", pictureBox3, -35, 20, 1000);
+            myTip.Show("最小化", minimizePicture, -35, 20, 1000);
         }
 
-        private void pictureBox9_MouseHover(object sender, EventArgs e)
+        private void openDrawingPicture_MouseHover(object sender, EventArgs e)
         {
             picDbl.Visible = true;
             Point pos = Control.MousePosition;
-            pos = pictureBox9.PointToClient(pos);
+            pos = openDrawingPicture.PointToClient(pos);
 
             // Centres picDbl on the cursor. It is pulled back when less than half of it would fit
-            // inside pictureBox9 on the right or bottom. For example, with a 100-pixel-wide box
+            // inside openDrawingPicture on the right or bottom. For example, with a 100-pixel-wide box
             // and a 40-pixel hint, pos.X is held at 80 or less.
             pos.X = pos.X - picDbl.Width/2;
             pos.Y = pos.Y - picDbl.Height/2;
 
-            if (pictureBox9.Height - pos.Y < picDbl.Height/2)
+            if (openDrawingPicture.Height - pos.Y < picDbl.Height/2)
             {
-                pos.Y = pictureBox9.Height - picDbl.Height / 2;
+                pos.Y = openDrawingPicture.Height - picDbl.Height / 2;
             }
 
-            if (pictureBox9.Width - pos.X < picDbl.Width/2)
+            if (openDrawingPicture.Width - pos.X < picDbl.Width/2)
             {
-                pos.X = pictureBox9.Width - picDbl.Width / 2;
+                pos.X = openDrawingPicture.Width - picDbl.Width / 2;
             }
 
             picDbl.Location = pos;
         }
 
-        private void pictureBox9_MouseUp(object sender, MouseEventArgs e)
+        private void openDrawingPicture_MouseUp(object sender, MouseEventArgs e)
         {
             if (e.Button == MouseButtons.Right)
             {
-                contextMenuStrip3.Show(pictureBox9, e.Location);
+                drawingMenu.Show(openDrawingPicture, e.Location);
             }
         }
 
@@ -521,15 +521,15 @@ namespace DwgGrillTool
         {
         }
 
-        private void pictureBox10_MouseHover(object sender, EventArgs e)
+        private void fullScreenPicture_MouseHover(object sender, EventArgs e)
         {
             if (splitContainer1.Panel1Collapsed)
             {
-                myTip.Show("退出全屏", pictureBox10, -45, -20, 500);
+                myTip.Show("退出全屏", fullScreenPicture, -45, -20, 500);
             }
             else
             {
-                myTip.Show("全屏", pictureBox10, -25, -20, 500);
+                myTip.Show("全屏", fullScreenPicture, -25, -20, 500);
             }
         }
 
@@ -546,7 +546,7 @@ namespace DwgGrillTool
             }
         }
 
-        private void buttonX1_Click(object sender, EventArgs e)
+        private void quotationButton_Click(object sender, EventArgs e)
         {
             if (database == null)
             {
@@ -560,19 +560,19 @@ namespace DwgGrillTool
                 return;
             }
 
-            this.buttonX1.Enabled = false;
+            this.quotationButton.Enabled = false;
             dataGridView1.EndEdit();
 
             this.Cursor = Cursors.WaitCursor;
             panel1.Cursor = Cursors.WaitCursor;
             panel1.Enabled = false;
-            panel2.Enabled = false;
-            panel4.Enabled = false;
+            titlePanel.Enabled = false;
+            buttonPanel.Enabled = false;
             this.advTree1.Enabled = false;
 
             // IsBackground lets the process exit while an export is still running instead of
             // waiting for it.
-            Thread m_thread = new Thread(new ThreadStart(TestMethod));
+            Thread m_thread = new Thread(new ThreadStart(ExportInBackground));
             m_thread.IsBackground = true;
             m_thread.Start();
         }
@@ -582,7 +582,7 @@ namespace DwgGrillTool
         /// button, panels, tree and cursors are restored on the UI thread, unless the export
         /// closed the form.
         /// </summary>
-        void TestMethod()
+        void ExportInBackground()
         {
             try
             {
@@ -600,17 +600,17 @@ namespace DwgGrillTool
                     {
                         this.Cursor = Cursors.Default;
                         panel1.Cursor = Cursors.Default;
-                        this.buttonX1.Enabled = true;
+                        this.quotationButton.Enabled = true;
                         panel1.Enabled = true;
-                        panel2.Enabled = true;
-                        panel4.Enabled = true;
+                        titlePanel.Enabled = true;
+                        buttonPanel.Enabled = true;
                         this.advTree1.Enabled = true;
                     });
                 }
             }
         }
 
-        private void buttonX2_Click(object sender, EventArgs e)
+        private void excelButton_Click(object sender, EventArgs e)
         {
             exportXls();
         }
@@ -670,7 +670,7 @@ namespace DwgGrillTool
         /// Switches the panel into box-zoom mode. iPickFlag 2 together with bSelZoom marks a zoom
         /// selection rather than a cabinet or part pick.
         /// </summary>
-        private void ToolStripMenuItem_Click(object sender, EventArgs e)
+        private void zoomWindowItem_Click(object sender, EventArgs e)
         {
             label1.Text = "框识别范围进行放大查看，可快速定位实体。";
             this.Activate();
@@ -856,8 +856,8 @@ namespace DwgGrillTool
         /// </summary>
         private void tabControl1_SelectedIndexChanged(object sender, EventArgs e)
         {
-            Teigha.DatabaseServices.LayoutManager lm = Teigha.DatabaseServices.LayoutManager.Current;
-            lm.CurrentLayout = tabControl1.SelectedTab.Text;
+            Teigha.DatabaseServices.LayoutManager layoutManager = Teigha.DatabaseServices.LayoutManager.Current;
+            layoutManager.CurrentLayout = tabControl1.SelectedTab.Text;
 
             if (isPickBom)
             {

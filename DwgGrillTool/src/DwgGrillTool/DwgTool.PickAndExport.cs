@@ -49,7 +49,7 @@ namespace DwgGrillTool
 				cabInfo cab = (cabInfo)advTree1.SelectedNode.Tag;
 				if (cab == null) return flag;
 				//拾取形成的新增元件
-				if (bx > ex && by > ey)
+				if (downX > mouseX && downY > mouseY)
 				{
 					//新建元件
 					//对元器件排序
@@ -256,7 +256,7 @@ namespace DwgGrillTool
 				}
 
 				//如果局部修改
-				if (!(bx <= ex || by <= ey || BOM.Count <= 1 || RemoveBomAllFlag))
+				if (!(downX <= mouseX || downY <= mouseY || BOM.Count <= 1 || RemoveBomAllFlag))
 				{
 					//如果拾取确定了父节点
 					cabInfo cab = (cabInfo)advTree1.SelectedNode.Tag;
@@ -411,7 +411,7 @@ namespace DwgGrillTool
 		public void Export()
 		{
 			//构造屏柜集合信息
-			List<ExportCabInfo> cabList2 = new List<ExportCabInfo>();
+			List<ExportCabInfo> exportCabList = new List<ExportCabInfo>();
 			foreach (cabInfo cab in cabList)
 			{
 				ExportCabInfo ecab = new ExportCabInfo();
@@ -423,7 +423,7 @@ namespace DwgGrillTool
 					ebom.num = bom.num;
 					ecab.bomList.Add(ebom);
 				}
-				cabList2.Add(ecab);
+				exportCabList.Add(ecab);
 			}
 			// Six arguments send the data through InsertProductElementInfoToSuperWinner. A single
 			// EXWINNER argument sends it as a DataSet through Remoted. Any other arguments export
@@ -433,7 +433,7 @@ namespace DwgGrillTool
 				try
 				{
 					//将解析的内容发送给超人定额
-					InsertProductElementInfoToSuperWinner(cabList2);
+					InsertProductElementInfoToSuperWinner(exportCabList);
 				}
 				catch (Exception ep)
 				{
@@ -487,7 +487,7 @@ namespace DwgGrillTool
 						try
 						{
 							//插入数据
-							foreach (ExportCabInfo cabinfo in cabList2)
+							foreach (ExportCabInfo cabinfo in exportCabList)
 							{
 								DataRow ieo = dt.NewRow();
 								// Each cabinet gets a new GUID, and its BOM rows carry the same

@@ -26,7 +26,7 @@ namespace DwgGrillTool
         public static extern uint DestroyCursor(IntPtr cursorHandle);
         #endregion
         //
-        public const int MAXPICKVAULE = 50;
+        public const int MAXPICKVALUE = 50;
         private const int Guying_HTLEFT = 10;
         private const int Guying_HTRIGHT = 11;
         private const int Guying_HTTOP = 12;
@@ -36,7 +36,7 @@ namespace DwgGrillTool
         private const int Guying_HTBOTTOMLEFT = 16;
         private const int Guying_HTBOTTOMRIGHT = 17;
         //
-        Teigha.Runtime.Services dd;
+        Teigha.Runtime.Services services;
         //
         System.Drawing.Graphics graphics;
         LayoutHelperDevice helperDevice; //当前选中布局窗口
@@ -45,7 +45,7 @@ namespace DwgGrillTool
         Point3d startSelPoint;
         Point3d endSelPoint;
         //
-        LayoutManager lm = null;
+        LayoutManager layoutManager = null;
         bool bIsOpen = false;
         //
         bool bPaintRect = false;
@@ -54,10 +54,10 @@ namespace DwgGrillTool
         bool bSelZoom = false; //缩放窗口按钮点击 
         int bZoomWindow = -1;  //缩放窗口
         bool isPan = false;
-        int bx = 0;
-        int by = 0;
-        int ex = 0;
-        int ey = 0;
+        int downX = 0;
+        int downY = 0;
+        int mouseX = 0;
+        int mouseY = 0;
         Cursor cur_hand = null;
         Cursor cur_cab = null;
         Cursor cur_bom = null;
@@ -91,50 +91,50 @@ namespace DwgGrillTool
         //
         public Panel panel1;
         private SplitContainer splitContainer1;
-        private Panel panel2;
-        private PictureBox pictureBox1;
-        private PictureBox pictureBox3;
-        private PictureBox pictureBox2;
-        private PictureBox pictureBox4;
+        private Panel titlePanel;
+        private PictureBox closePicture;
+        private PictureBox minimizePicture;
+        private PictureBox maximizePicture;
+        private PictureBox logoPicture;
         private SplitContainer splitContainer2;
         private DataGridView dataGridView1;
         private Label labelTitle;
         private ImageList imageList1;
-        private ContextMenuStrip contextMenuStrip1;
-        private ToolStripMenuItem toolStripMenuItem1;
-        private ToolStripMenuItem toolStripMenuItem2;
-        private ToolStripMenuItem ToolStripMenuItem3;
-        private ToolStripMenuItem toolStripMenuItem4;
-        private ToolStripMenuItem ToolStripMenuItem5;
-        private ToolStripMenuItem ToolStripMenuItem6;
-        private ToolStripMenuItem toolStripMenuItem7;
-        private ContextMenuStrip contextMenuStrip2;
-        private ToolStripMenuItem toolStripMenuItem_DEL;
-        private PictureBox pictureBox9;
+        private ContextMenuStrip treeMenu;
+        private ToolStripMenuItem pickCabinetItem;
+        private ToolStripMenuItem pickComponentsItem;
+        private ToolStripMenuItem clearCabinetsItem;
+        private ToolStripMenuItem deleteCabinetItem;
+        private ToolStripMenuItem addCabinetItem;
+        private ToolStripMenuItem renameCabinetItem;
+        private ToolStripMenuItem rePickNameItem;
+        private ContextMenuStrip gridMenu;
+        private ToolStripMenuItem deleteComponentsItem;
+        private PictureBox openDrawingPicture;
         private Label label1;
         private DevComponents.AdvTree.AdvTree advTree1;
         private DevComponents.AdvTree.Node node1;
         private DevComponents.AdvTree.NodeConnector nodeConnector1;
         private DevComponents.DotNetBar.ElementStyle elementStyle1;
         private DevComponents.DotNetBar.ElementStyle elementStyle2;
-        private Panel panel4;
-        private PictureBox pictureBox10;
-        private ContextMenuStrip contextMenuStrip3;
-        private ToolStripMenuItem toolStripMenuItem8;
-        private ToolStripMenuItem toolStripMenuItem9;
-        private ToolStripMenuItem toolStripMenuItem10;
-        private PictureBox pictureBox5;
-        private PictureBox pictureBox6;
-        private ToolStripMenuItem toolStripMenuItem11;
-        private ToolStripMenuItem toolStripMenuItem12;
-        private ToolStripMenuItem toolStripMenuItem13;
-        private ToolStripMenuItem toolStripMenuItem14;
-        private DataGridViewTextBoxColumn Column1;
-        private DataGridViewTextBoxColumn Column2;
-        private DevComponents.DotNetBar.ButtonX buttonX1;
+        private Panel buttonPanel;
+        private PictureBox fullScreenPicture;
+        private ContextMenuStrip drawingMenu;
+        private ToolStripMenuItem drawingPickCabinetItem;
+        private ToolStripMenuItem drawingPickComponentsItem;
+        private ToolStripMenuItem drawingOpenItem;
+        private PictureBox hintPicture;
+        private PictureBox smallLogoPicture;
+        private ToolStripMenuItem openDrawingItem;
+        private ToolStripMenuItem drawingRePickNameItem;
+        private ToolStripMenuItem drawingDeleteCabinetItem;
+        private ToolStripMenuItem drawingClearCabinetsItem;
+        private DataGridViewTextBoxColumn typeColumn;
+        private DataGridViewTextBoxColumn countColumn;
+        private DevComponents.DotNetBar.ButtonX quotationButton;
         private DevComponents.DotNetBar.StyleManager styleManager1;
-        private DevComponents.DotNetBar.ButtonX buttonX2;
-        private ToolStripMenuItem ToolStripMenuItem;
+        private DevComponents.DotNetBar.ButtonX excelButton;
+        private ToolStripMenuItem zoomWindowItem;
         public TabControl tabControl1;
         //
         private System.Drawing.Point mPoint = new System.Drawing.Point();
@@ -153,7 +153,7 @@ namespace DwgGrillTool
             // takes its place.
             mInstance = this;
 
-            dd = new Teigha.Runtime.Services();
+            services = new Teigha.Runtime.Services();
 
             // The grip-point and plot-settings modules are loaded before any drawing is read.
             Teigha.Runtime.SystemObjects.DynamicLinker.LoadApp("GripPoints", false, false);
@@ -164,7 +164,7 @@ namespace DwgGrillTool
             panel1.MouseWheel += new MouseEventHandler(panel1_MouseWheel);
 
             // Host services must be set before any Database is created or read.
-            HostApplicationServices.Current = new HostAppServ(dd);
+            HostApplicationServices.Current = new HostAppServ(services);
 
             this.args = args;
         }
@@ -229,14 +229,14 @@ namespace DwgGrillTool
                         dumper = null;
                     }
                 }
-                if (lm != null)
+                if (layoutManager != null)
                 {
                     // The LayoutSwitched handler is removed before the layout manager is dropped,
                     // so an old manager cannot call reinitGraphDevice against a database that is
                     // about to be disposed.
-                    lm.LayoutSwitched -= new LayoutEventHandler(reinitGraphDevice);
+                    layoutManager.LayoutSwitched -= new LayoutEventHandler(reinitGraphDevice);
                     HostApplicationServices.WorkingDatabase = null;
-                    lm = null;
+                    layoutManager = null;
                 }
                 //
                 if (database != null)
@@ -256,7 +256,7 @@ namespace DwgGrillTool
                     database.Dispose();
                     database = null;
                 }
-                bool bSucess = true;
+                bool bSuccess = true;
                 //
                 database = new Database(false, false);
                 this.Cursor = Cursors.WaitCursor;
@@ -270,13 +270,13 @@ namespace DwgGrillTool
                     catch (System.Exception ex)
                     {
                         // On a read failure the half-built Database is disposed and dropped, and
-                        // bSucess then routes to the failure branch, which clears the lists and
+                        // bSuccess then routes to the failure branch, which clears the lists and
                         // shows the placeholder picture.
                         database.Dispose();
                         database = null;
                         string mess = ex.Message;
                         MessageBox.Show("图纸打开错误，图纸损坏或版本过高，请检查文件！", "利驰CAD扒图", MessageBoxButtons.OK, MessageBoxIcon.Information);
-                        bSucess = false;
+                        bSuccess = false;
                     }
                 }
                 else if (openFileDialog.FilterIndex == 2)
@@ -291,13 +291,13 @@ namespace DwgGrillTool
                         database = null;
                         string mess = ex.Message;
                         MessageBox.Show("图纸打开错误，图纸损坏或版本过高，请检查文件！", "利驰CAD扒图", MessageBoxButtons.OK, MessageBoxIcon.Information);
-                        bSucess = false;
+                        bSuccess = false;
                     }
                 }
-                if (bSucess)
+                if (bSuccess)
                 {
                     //
-                    pictureBox9.Visible = false;
+                    openDrawingPicture.Visible = false;
                     //
                     HostApplicationServices.WorkingDatabase = database;
                     DBDictionary dicLayout = (DBDictionary)database.LayoutDictionaryId.GetObject(OpenMode.ForRead);
@@ -329,9 +329,9 @@ namespace DwgGrillTool
                     DbDumper.clearBlock(database);
                     //
                     //创建图纸操作类
-                    lm = LayoutManager.Current;
+                    layoutManager = LayoutManager.Current;
                     //
-                    lm.LayoutSwitched += new LayoutEventHandler(reinitGraphDevice);
+                    layoutManager.LayoutSwitched += new LayoutEventHandler(reinitGraphDevice);
 
                     //
                     string fontMapFileName = Teigha.DatabaseServices.HostApplicationServices.Current.FontMapFileName;
@@ -343,7 +343,7 @@ namespace DwgGrillTool
                         panel1.Invalidate();
                         bIsOpen = false;
                         panel1.Cursor = Cursors.Default;
-                        panel2.Cursor = Cursors.Default;
+                        titlePanel.Cursor = Cursors.Default;
                         this.Cursor = Cursors.Default;
                         return;
                     }
@@ -381,7 +381,7 @@ namespace DwgGrillTool
                 }
                 else
                 {
-                    pictureBox9.Visible = true;
+                    openDrawingPicture.Visible = true;
                     clearCabBom();
                     panel1.Invalidate();
                     labelTitle.Text = "";
@@ -487,7 +487,7 @@ namespace DwgGrillTool
             }
         }
 
-        private void Form1_FormClosing(object sender, FormClosingEventArgs e)
+        private void DwgTool_FormClosing(object sender, FormClosingEventArgs e)
         {
             try
             {
@@ -508,8 +508,8 @@ namespace DwgGrillTool
                 if (database != null)
                     database.Dispose();
                 //
-                if (dd != null)
-                    dd.Dispose();
+                if (services != null)
+                    services.Dispose();
                 //
                 if (dumper != null)
                     dumper.Dispose();
@@ -749,7 +749,7 @@ namespace DwgGrillTool
             resize();
         }
 
-        private void Form1_KeyDown(object sender, KeyEventArgs e)
+        private void DwgTool_KeyDown(object sender, KeyEventArgs e)
         {
             switch (e.KeyCode)
             {
@@ -782,8 +782,8 @@ namespace DwgGrillTool
         private void panel1_MouseDown(object sender, MouseEventArgs e)
         {
             //
-            bx = e.X;
-            by = e.Y;
+            downX = e.X;
+            downY = e.Y;
             isPan = false;
             if (bSelZoom)
             {

@@ -9,7 +9,7 @@ namespace DwgGrillTool
 	/// </summary>
 	public class HostAppServ : HostApplicationServices
 	{
-		public HostAppServ (Teigha.Runtime.Services dd)
+		public HostAppServ (Teigha.Runtime.Services services)
 		{
 		}
 
