@@ -189,11 +189,6 @@ namespace Teigha.DatabaseServices
 
         public static Database WorkingDatabase { get; set; }
 
-        public virtual string FontMapFileName
-        {
-            get { return ""; }
-        }
-
         public virtual string FindFile(string fileName, Database database, FindFileHint hint)
         {
             return "";

@@ -15,8 +15,7 @@ namespace DwgGrillTool
 		/// </summary>
 		public static ObjectId active_viewport_id (Database database)
 		{
-			bool flag1 = !database.TileMode;
-			if (!flag1) {
+			if (database.TileMode) {
 				return database.CurrentViewportTableRecordId;
 			} else {
 				// The block record is opened only to reach its layout; both are disposed in the
@@ -27,15 +26,13 @@ namespace DwgGrillTool
 					try {
 						return layout.CurrentViewportId;
 					} finally {
-						bool flag3 = layout != null;
-						if (flag3) {
-							((IDisposable)layout).Dispose ();
+						if (layout != null) {
+							layout.Dispose ();
 						}
 					}
 				} finally {
-					bool flag2 = blockTableRecord != null;
-					if (flag2) {
-						((IDisposable)blockTableRecord).Dispose ();
+					if (blockTableRecord != null) {
+						blockTableRecord.Dispose ();
 					}
 				}
 			}
@@ -50,38 +47,32 @@ namespace DwgGrillTool
 			try {
 				Layout layout = (Layout)(blockTableRecord.LayoutId.GetObject (OpenMode.ForRead));
 				try {
-					bool flag1 = ctx.IsPlotGeneration ? layout.PlotPlotStyles : layout.ShowPlotStyles;
-					if (flag1) {
+					if (ctx.IsPlotGeneration ? layout.PlotPlotStyles : layout.ShowPlotStyles) {
 						string currentStyleSheet = layout.CurrentStyleSheet;
 						// An empty style sheet name or a file that FindFile cannot resolve leaves
 						// the context without a style table instead of failing.
-						bool flag2 = currentStyleSheet.Length > 0;
-						if (flag2) {
-							string text = ((HostAppServ)HostApplicationServices.Current).FindFile (currentStyleSheet, database, FindFileHint.Default);
-							bool flag3 = text.Length > 0;
-							if (flag3) {
+						if (currentStyleSheet.Length > 0) {
+							string text = HostApplicationServices.Current.FindFile (currentStyleSheet, database, FindFileHint.Default);
+							if (text.Length > 0) {
 								FileStreamBuf fileStreamBuf = new FileStreamBuf (text);
 								try {
 									ctx.LoadPlotStyleTable (fileStreamBuf);
 								} finally {
-									bool flag4 = fileStreamBuf != null;
-									if (flag4) {
-										((IDisposable)fileStreamBuf).Dispose ();
+									if (fileStreamBuf != null) {
+										fileStreamBuf.Dispose ();
 									}
 								}
 							}
 						}
 					}
 				} finally {
-					bool flag5 = layout != null;
-					if (flag5) {
-						((IDisposable)layout).Dispose ();
+					if (layout != null) {
+						layout.Dispose ();
 					}
 				}
 			} finally {
-				bool flag6 = blockTableRecord != null;
-				if (flag6) {
-					((IDisposable)blockTableRecord).Dispose ();
+				if (blockTableRecord != null) {
+					blockTableRecord.Dispose ();
 				}
 			}
 		}

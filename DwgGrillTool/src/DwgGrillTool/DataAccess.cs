@@ -385,7 +385,7 @@ namespace DwgGrillTool
 		{
 			// int.MaxValue marks no connection, a null scalar, a query error or a result that is
 			// not a boxed int.
-			int result = 2147483647;
+			int result = int.MaxValue;
 			if (this.daSqlConnection != null) {
 				try {
 					SqlCommand sqlCommand = new SqlCommand (pcSQLCommand, this.daSqlConnection);

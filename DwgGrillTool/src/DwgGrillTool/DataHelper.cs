@@ -106,9 +106,8 @@ namespace DwgGrillTool
 		/// </summary>
 		public static string GetFileMd5 (string filePath)
 		{
-			bool flag = !File.Exists (filePath);
 			string result;
-			if (flag) {
+			if (!File.Exists (filePath)) {
 				result = "tmp";
 			} else {
 				string text = "";
@@ -126,9 +125,8 @@ namespace DwgGrillTool
 						text = BitConverter.ToString (array);
 						text = text.Replace ("-", "");
 					} finally {
-						bool flag2 = mD5CryptoServiceProvider != null;
-						if (flag2) {
-							((IDisposable)mD5CryptoServiceProvider).Dispose ();
+						if (mD5CryptoServiceProvider != null) {
+							mD5CryptoServiceProvider.Dispose ();
 						}
 					}
 				} catch {
@@ -165,8 +163,7 @@ namespace DwgGrillTool
 		public static void DeleteTmpData ()
 		{
 			try {
-				bool flag = File.Exists (DataHelper._openedFileTmpData);
-				if (flag) {
+				if (File.Exists (DataHelper._openedFileTmpData)) {
 					File.Delete (DataHelper._openedFileTmpData);
 				}
 			} catch {
@@ -179,18 +176,15 @@ namespace DwgGrillTool
 		/// </summary>
 		public static void SaveTmpData (List<cabInfo> cabList, List<textInfo> txtList)
 		{
-			bool flag = cabList == null || cabList.Count == 0;
-			if (flag) {
+			if (cabList == null || cabList.Count == 0) {
 				DataHelper.DeleteTmpData ();
 			} else {
-				flag = (txtList == null || txtList.Count == 0);
-				if (flag) {
+				if (txtList == null || txtList.Count == 0) {
 					DataHelper.DeleteTmpData ();
 				} else {
 					List<textInfoTmp> list = new List<textInfoTmp> ();
 					foreach (textInfo current in txtList) {
-						flag = (current.txtType == TxtType.UNUSED);
-						if (!flag) {
+						if (current.txtType != TxtType.UNUSED) {
 							textInfoTmp textInfoTmp = new textInfoTmp ();
 							textInfoTmp.sText = current.sText;
 							textInfoTmp.sVal = current.sVal;
@@ -210,8 +204,7 @@ namespace DwgGrillTool
 							// Links share the same textInfoTmp instances as the flat list so the
 							// formatter stores each label once and keeps back-references.
 							foreach (textInfoTmp current4 in list) {
-								flag = (current4.handle == current3.handle);
-								if (flag) {
+								if (current4.handle == current3.handle) {
 									current4.cab = cabInfoTmp;
 									cabInfoTmp.cabNameTextList.Add (current4);
 									break;
@@ -232,8 +225,7 @@ namespace DwgGrillTool
 								pdBomInfoTmp.isBom = current6.isBom;
 								foreach (textInfo current7 in current6.txtList) {
 									foreach (textInfoTmp current8 in list) {
-										flag = (current8.handle == current7.handle);
-										if (flag) {
+										if (current8.handle == current7.handle) {
 											current8.bom = pdBomInfoTmp;
 											current8.pdInfo = t;
 											pdBomInfoTmp.txtList.Add (current8);
@@ -247,8 +239,7 @@ namespace DwgGrillTool
 						}
 						list2.Add (cabInfoTmp);
 					}
-					flag = (list2.Count > 0);
-					if (flag) {
+					if (list2.Count > 0) {
 						ArrayList arrayList = new ArrayList ();
 						arrayList.Add (list2);
 						arrayList.Add (list);
@@ -264,26 +255,22 @@ namespace DwgGrillTool
 		/// </summary>
 		public static bool ReadTmpData (ref List<cabInfo> cabList, ref List<textInfo> txtList)
 		{
-			bool flag = !File.Exists (DataHelper._openedFileTmpData);
 			bool result;
-			if (flag) {
+			if (!File.Exists (DataHelper._openedFileTmpData)) {
 				result = false;
 			} else {
 				ArrayList arrayList = DataHelper.DeSerialize ();
 				List<cabInfoTmp> list = (List<cabInfoTmp>)arrayList [0];
 				List<textInfoTmp> list2 = (List<textInfoTmp>)arrayList [1];
-				flag = (list == null || list.Count == 0);
-				if (flag) {
+				if (list == null || list.Count == 0) {
 					result = false;
 				} else {
-					flag = (list2 == null || list2.Count == 0);
-					if (flag) {
+					if (list2 == null || list2.Count == 0) {
 						result = false;
 					} else {
 						foreach (textInfoTmp current in list2) {
 							foreach (textInfo current2 in txtList) {
-								flag = (current2.handle != current.handle);
-								if (!flag) {
+								if (current2.handle == current.handle) {
 									current2.sText = current.sText;
 									current2.sVal = current.sVal;
 									current2.point = new Point2d (current.xPoint, current.yPoint);
@@ -297,17 +284,15 @@ namespace DwgGrillTool
 							cabInfo.CurrentLayout = current3.CurrentLayout;
 							// First matched label sets the extents, later ones grow them; a
 							// default Extents3d would otherwise be included in the union.
-							bool flag2 = true;
+							bool first = true;
 							foreach (textInfoTmp current4 in current3.cabNameTextList) {
 								foreach (textInfo current5 in txtList) {
-									flag = (current5.handle == current4.handle);
-									if (flag) {
+									if (current5.handle == current4.handle) {
 										current5.cab = cabInfo;
 										cabInfo.cabNameTextList.Add (current5);
-										flag = flag2;
-										if (flag) {
+										if (first) {
 											cabInfo.extents = current5.extents;
-											flag2 = false;
+											first = false;
 											break;
 										}
 										cabInfo.extents.AddExtents (current5.extents);
@@ -315,7 +300,7 @@ namespace DwgGrillTool
 									}
 								}
 							}
-							flag2 = true;
+							first = true;
 							foreach (pdListInfoTmp current6 in current3.pdListInfoArray) {
 								pdListInfo pdListInfo = new pdListInfo ();
 								pdListInfo.Type = current6.Type;
@@ -328,18 +313,16 @@ namespace DwgGrillTool
 									pdBomInfo pdBomInfo = new pdBomInfo ();
 									pdBomInfo.Type = current7.Type;
 									pdBomInfo.isBom = current7.isBom;
-									flag2 = true;
+									first = true;
 									foreach (textInfoTmp current8 in current7.txtList) {
 										foreach (textInfo current9 in txtList) {
-											flag = (current8.handle == current9.handle);
-											if (flag) {
+											if (current8.handle == current9.handle) {
 												current9.bom = pdBomInfo;
 												current9.pdInfo = pdListInfo;
 												pdBomInfo.txtList.Add (current9);
-												flag = flag2;
-												if (flag) {
+												if (first) {
 													pdBomInfo.extents = current9.extents;
-													flag2 = false;
+													first = false;
 												} else {
 													pdBomInfo.extents.AddExtents (current9.extents);
 												}

@@ -223,7 +223,6 @@ namespace DwgGrillTool
                             }
                             catch (Teigha.Runtime.Exception ex)
                             {
-                                String tmp = ex.Message;
                             }
                         }
                     }

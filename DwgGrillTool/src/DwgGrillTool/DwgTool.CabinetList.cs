@@ -180,7 +180,7 @@ namespace DwgGrillTool
 
                                     // The result of each statement is not checked, so one failed
                                     // element row does not stop the rows after it.
-                                    bool bok = superWinner.ExecuteSQL(sql);
+                                    superWinner.ExecuteSQL(sql);
 
 
 
@@ -217,13 +217,12 @@ namespace DwgGrillTool
                 if (CanDo == 1)
                 {
                     DataAccess superWinner = new DataAccess();
-                    DataSet nDS = new DataSet();
                     if (superWinner.Open(connStr))
                     {
                         // Both tables are emptied in full, with no filter by project, class or
                         // product.
-                        bool ok = superWinner.ExecuteSQL("Delete from LSP_T_ProjectProductXml ");
-                        bool ok1 = superWinner.ExecuteSQL("Delete from LSP_T_ProjectElementXml ");
+                        superWinner.ExecuteSQL("Delete from LSP_T_ProjectProductXml ");
+                        superWinner.ExecuteSQL("Delete from LSP_T_ProjectElementXml ");
 
 
                         superWinner.Close();
@@ -354,7 +353,7 @@ namespace DwgGrillTool
                     //测试鼠标位于窗体四边，将鼠标消息设置为下列之一 
                     //HTLEFT, HTRIGHT, HTTOP, HTTOPLEFT, HTTOPRIGHT, 
                     //HTBOTTOM, HTBOTTOMLEFT, HTBOTTOMRIGHT，具体值请参考MSDN 
-                    if (point.X <= 5) { if (point.Y <= 5) m.Result = (IntPtr)Guying_HTTOPLEFT; else if (point.Y >= ClientSize.Height - 5) m.Result = (IntPtr)16; else m.Result = (IntPtr)Guying_HTLEFT; }
+                    if (point.X <= 5) { if (point.Y <= 5) m.Result = (IntPtr)Guying_HTTOPLEFT; else if (point.Y >= ClientSize.Height - 5) m.Result = (IntPtr)Guying_HTBOTTOMLEFT; else m.Result = (IntPtr)Guying_HTLEFT; }
                     else if (point.X >= ClientSize.Width - 5) { if (point.Y <= 5) m.Result = (IntPtr)Guying_HTTOPRIGHT; else if (point.Y >= ClientSize.Height - 5) m.Result = (IntPtr)Guying_HTBOTTOMRIGHT; else m.Result = (IntPtr)Guying_HTRIGHT; }
                     else { if (point.Y <= 5) m.Result = (IntPtr)Guying_HTTOP; else if (point.Y >= ClientSize.Height - 5) m.Result = (IntPtr)Guying_HTBOTTOM; }               
             }
@@ -509,10 +508,9 @@ namespace DwgGrillTool
             dataGridView1.Rows.Clear();
             for (int i = 0; i < cab.pdListInfoArray.Count; i++)
             {
-                pdListInfo info;
-                info = cab.pdListInfoArray[i];
+                pdListInfo info = cab.pdListInfoArray[i];
 
-                int row = dataGridView1.Rows.Add(info.Type, (info.num));
+                int row = dataGridView1.Rows.Add(info.Type, info.num);
                 dataGridView1.Rows[row].Tag = info;
                 dataGridView1.Rows[row].HeaderCell.Value = (row + 1).ToString();
             }

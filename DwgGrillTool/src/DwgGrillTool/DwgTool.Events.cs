@@ -170,8 +170,7 @@ namespace DwgGrillTool
                 if (database != null)
                     stopPick();
 
-                Extents3d ext = new Extents3d();
-                selectCabExt = ext;
+                selectCabExt = new Extents3d();
             }
 
             // While the drawing panel has focus, the grid and highlight are left unchanged. This
@@ -660,7 +659,6 @@ namespace DwgGrillTool
             }
             catch (Exception ex)
             {
-                string sEx = ex.Message;
             }
 
             return "";
@@ -726,7 +724,6 @@ namespace DwgGrillTool
                 }
                 catch (System.Exception ex1)
                 {
-                    int length = ex1.Message.Length;
                 }
             }
 

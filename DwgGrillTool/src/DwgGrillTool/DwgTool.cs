@@ -274,7 +274,6 @@ namespace DwgGrillTool
                         // shows the placeholder picture.
                         database.Dispose();
                         database = null;
-                        string mess = ex.Message;
                         MessageBox.Show("图纸打开错误，图纸损坏或版本过高，请检查文件！", "利驰CAD扒图", MessageBoxButtons.OK, MessageBoxIcon.Information);
                         bSuccess = false;
                     }
@@ -289,7 +288,6 @@ namespace DwgGrillTool
                     {
                         database.Dispose();
                         database = null;
-                        string mess = ex.Message;
                         MessageBox.Show("图纸打开错误，图纸损坏或版本过高，请检查文件！", "利驰CAD扒图", MessageBoxButtons.OK, MessageBoxIcon.Information);
                         bSuccess = false;
                     }
@@ -333,8 +331,6 @@ namespace DwgGrillTool
                     //
                     layoutManager.LayoutSwitched += new LayoutEventHandler(reinitGraphDevice);
 
-                    //
-                    string fontMapFileName = Teigha.DatabaseServices.HostApplicationServices.Current.FontMapFileName;
                     //
                     if (!initializeGraphics())
                     {
@@ -544,7 +540,6 @@ namespace DwgGrillTool
                 {
                     // Update failures are swallowed, so a bad frame leaves the old image instead
                     // of throwing from the Paint handler.
-                    int len = ex.Message.Length;
                 }
             }
             //
