@@ -64,7 +64,7 @@ namespace ExcelAddIn4Scm.Common
                             int beginRowIndex = 0;
                             // Takes the digits after the last dollar sign, so "$C$12" yields 12; a
                             // parse failure leaves 0, and GetRow(-1) then fails into the catch.
-                            string endIndex = arrRefersTo[1].Substring(arrRefersTo[1].LastIndexOf("$") + 1).ToString();
+                            string endIndex = arrRefersTo[1].Substring(arrRefersTo[1].LastIndexOf("$") + 1);
                             int.TryParse(endIndex, out beginRowIndex);
                             int endRowIndex = beginRowIndex;
                             ISheet excelSheet = workbook.GetSheet(name.SheetName);
@@ -108,10 +108,10 @@ namespace ExcelAddIn4Scm.Common
                         if (arrRefersTo.Length == 2)
                         {
                             int beginRowIndex = 0;
-                            string startIndex = arrRefersTo[0].Substring(arrRefersTo[0].LastIndexOf("$") + 1).ToString();
+                            string startIndex = arrRefersTo[0].Substring(arrRefersTo[0].LastIndexOf("$") + 1);
                             int.TryParse(startIndex, out beginRowIndex);
                             int startRowIndex = beginRowIndex;
-                            string endIndex = arrRefersTo[1].Substring(arrRefersTo[1].LastIndexOf("$") + 1).ToString();
+                            string endIndex = arrRefersTo[1].Substring(arrRefersTo[1].LastIndexOf("$") + 1);
                             int.TryParse(endIndex, out beginRowIndex);
                             int endRowIndex = beginRowIndex;
                             ISheet excelSheet = workbook.GetSheet(name.SheetName);
@@ -147,7 +147,7 @@ namespace ExcelAddIn4Scm.Common
         public static Guid GetGUIDFromName(string name, string type)
         {
             // Replace removes every occurrence of the prefix, not just the leading one.
-            string outStr = name.Replace(type.ToString(), "");
+            string outStr = name.Replace(type, "");
             if (outStr.Length == 32)
                 return new Guid(outStr);
             return System.Guid.Empty;
@@ -198,12 +198,12 @@ namespace ExcelAddIn4Scm.Common
                     // the matching field.
                     BomDTO dto = new BomDTO(F_BOM_ID, F_ProjectTree_ID, F_Parent_BOM_ID, i, F_Name, F_Model, F_Unit, F_Numbers, F_Manufacturer, F_Series, F_TotalPrice, F_Marked_Price, F_TotalPrice * F_Marked_Price, F_Discount, F_Cost_Price, F_Market_Price, T_Supplier_Discount, F_DataType, F_DataSourcesType, T_Supplier, F_OrderNO, F_Product_ID, F_IsSecondary, F_Remark, F_Manufacturer_ID, F_Category_ID, F_Last_Modify_User_Account, F_QuoteDiscount_Type);
 
-                    IRow excelRow = folderIsheet.GetRow((int)rowIndex);
+                    IRow excelRow = folderIsheet.GetRow(rowIndex);
 
-                    ICell excelCell = excelRow.GetCell((int)CabinetColumn.nameColumn - 1, MissingCellPolicy.CREATE_NULL_AS_BLANK);
+                    ICell excelCell = excelRow.GetCell(CabinetColumn.nameColumn - 1, MissingCellPolicy.CREATE_NULL_AS_BLANK);
                     dto.F_Name = GetValue(excelCell);
 
-                    excelCell = excelRow.GetCell((int)CabinetColumn.modelColumn - 1, MissingCellPolicy.CREATE_NULL_AS_BLANK);
+                    excelCell = excelRow.GetCell(CabinetColumn.modelColumn - 1, MissingCellPolicy.CREATE_NULL_AS_BLANK);
                     dto.F_Model = GetValue(excelCell);
                     // A row with neither name nor model is taken as blank and skipped without
                     // using an order id.
@@ -212,13 +212,13 @@ namespace ExcelAddIn4Scm.Common
                         continue;
                     }
 
-                    excelCell = excelRow.GetCell((int)CabinetColumn.manufacturerColumn - 1, MissingCellPolicy.CREATE_NULL_AS_BLANK);
+                    excelCell = excelRow.GetCell(CabinetColumn.manufacturerColumn - 1, MissingCellPolicy.CREATE_NULL_AS_BLANK);
                     dto.F_Manufacturer = GetValue(excelCell);
 
-                    excelCell = excelRow.GetCell((int)CabinetColumn.unitColumn - 1, MissingCellPolicy.CREATE_NULL_AS_BLANK);
+                    excelCell = excelRow.GetCell(CabinetColumn.unitColumn - 1, MissingCellPolicy.CREATE_NULL_AS_BLANK);
                     dto.F_Unit = GetValue(excelCell);
 
-                    excelCell = excelRow.GetCell((int)CabinetColumn.numbersColumn - 1, MissingCellPolicy.CREATE_NULL_AS_BLANK);
+                    excelCell = excelRow.GetCell(CabinetColumn.numbersColumn - 1, MissingCellPolicy.CREATE_NULL_AS_BLANK);
                     dto.F_Numbers = 0.0;
                     double number;
                     if (!string.IsNullOrEmpty(GetValue(excelCell)))
@@ -228,26 +228,26 @@ namespace ExcelAddIn4Scm.Common
                         if (double.TryParse(GetValue(excelCell), out number)) dto.F_Numbers = number;
                     }
 
-                    excelCell = excelRow.GetCell((int)CabinetColumn.costPriceColumn - 1, MissingCellPolicy.CREATE_NULL_AS_BLANK);
+                    excelCell = excelRow.GetCell(CabinetColumn.costPriceColumn - 1, MissingCellPolicy.CREATE_NULL_AS_BLANK);
                     dto.F_Cost_Price = 0.0;
                     if (!String.IsNullOrEmpty(GetValue(excelCell)))
                     {
                         if (double.TryParse(GetValue(excelCell), out number)) dto.F_Cost_Price = number;
                     }
 
-                    excelCell = excelRow.GetCell((int)CabinetColumn.quotingDiscountColumn - 1, MissingCellPolicy.CREATE_NULL_AS_BLANK);
+                    excelCell = excelRow.GetCell(CabinetColumn.quotingDiscountColumn - 1, MissingCellPolicy.CREATE_NULL_AS_BLANK);
                     if (!String.IsNullOrEmpty(GetValue(excelCell)))
                     {
                         if (double.TryParse(GetValue(excelCell), out number)) dto.F_QuoteDiscount = number;
                     }
 
-                    excelCell = excelRow.GetCell((int)CabinetColumn.marked_PriceColumn - 1, MissingCellPolicy.CREATE_NULL_AS_BLANK);
+                    excelCell = excelRow.GetCell(CabinetColumn.marked_PriceColumn - 1, MissingCellPolicy.CREATE_NULL_AS_BLANK);
                     if (!String.IsNullOrEmpty(GetValue(excelCell)))
                     {
                         if (double.TryParse(GetValue(excelCell), out number)) dto.F_Marked_Price = number;
                     }
 
-                    excelCell = excelRow.GetCell((int)CabinetColumn.discountColumn - 1, MissingCellPolicy.CREATE_NULL_AS_BLANK);
+                    excelCell = excelRow.GetCell(CabinetColumn.discountColumn - 1, MissingCellPolicy.CREATE_NULL_AS_BLANK);
                     if (!String.IsNullOrEmpty(GetValue(excelCell)))
                     {
                         if (double.TryParse(GetValue(excelCell), out number)) dto.F_Discount = number;
@@ -255,7 +255,7 @@ namespace ExcelAddIn4Scm.Common
 
                     // The discount cell is read again for its formula; a formula not starting with
                     // "IF(" is kept with a leading "=" as the price detail.
-                    excelCell = excelRow.GetCell((int)CabinetColumn.discountColumn - 1, MissingCellPolicy.CREATE_NULL_AS_BLANK);
+                    excelCell = excelRow.GetCell(CabinetColumn.discountColumn - 1, MissingCellPolicy.CREATE_NULL_AS_BLANK);
                     if (excelCell.CellType == CellType.Formula)
                     {
                         string formula = excelCell.CellFormula;
@@ -265,9 +265,9 @@ namespace ExcelAddIn4Scm.Common
                             {
                                 if (!formula.StartsWith("="))
                                 {
-                                    formula = "=" + formula.ToString();
+                                    formula = "=" + formula;
                                 }
-                                dto.F_OrderNO = formula.ToString();
+                                dto.F_OrderNO = formula;
                             }
                             else
                             {
@@ -276,19 +276,19 @@ namespace ExcelAddIn4Scm.Common
                         }
                     }
 
-                    excelCell = excelRow.GetCell((int)CabinetColumn.remarkColumn - 1, MissingCellPolicy.CREATE_NULL_AS_BLANK);
+                    excelCell = excelRow.GetCell(CabinetColumn.remarkColumn - 1, MissingCellPolicy.CREATE_NULL_AS_BLANK);
                     if (!String.IsNullOrEmpty(GetValue(excelCell)))
                     {
                         dto.F_Remark = GetValue(excelCell);
                     }
 
-                    excelCell = excelRow.GetCell((int)CabinetColumn.totalPriceColumn - 1, MissingCellPolicy.CREATE_NULL_AS_BLANK);
+                    excelCell = excelRow.GetCell(CabinetColumn.totalPriceColumn - 1, MissingCellPolicy.CREATE_NULL_AS_BLANK);
                     if (!string.IsNullOrEmpty(GetValue(excelCell)))
                     {
                         if (double.TryParse(GetValue(excelCell), out number)) dto.F_TotalPrice = number;
                     }
 
-                    excelCell = excelRow.GetCell((int)CabinetColumn.market_PriceColumn - 1, MissingCellPolicy.CREATE_NULL_AS_BLANK);
+                    excelCell = excelRow.GetCell(CabinetColumn.market_PriceColumn - 1, MissingCellPolicy.CREATE_NULL_AS_BLANK);
                     if (!string.IsNullOrEmpty(GetValue(excelCell)))
                     {
                         if (double.TryParse(GetValue(excelCell), out number)) dto.F_Market_Price = number;
@@ -391,7 +391,7 @@ namespace ExcelAddIn4Scm.Common
                             if (arrRefersTo.Length == 2)
                             {
                                 int endRowIndex = 0;
-                                int.TryParse(arrRefersTo[1].Substring(arrRefersTo[1].LastIndexOf("$") + 1).ToString(), out endRowIndex);
+                                int.TryParse(arrRefersTo[1].Substring(arrRefersTo[1].LastIndexOf("$") + 1), out endRowIndex);
                                 ISheet excelSheet = workbook.GetSheet(name.SheetName);
                                 IRow countRow = excelSheet.GetRow(endRowIndex - 1);
                                 ICell excelCell = countRow.GetCell(5, MissingCellPolicy.CREATE_NULL_AS_BLANK);
