@@ -19,15 +19,15 @@ namespace SpTools
         /// </summary>
         public bool InsertExWinner(DataSet spData)
         {
-            IpcChannel chnnel = null;
+            IpcChannel channel = null;
             try
             {
                 IDictionary dictionary = new Hashtable();
                 // RegisterChannel rejects a name already registered, so each call uses "channel2"
                 // plus a 17-digit millisecond timestamp.
                 dictionary["name"] = "channel2" + DateTime.Now.ToString("yyyyMMddHHmmssfff");
-                chnnel = new IpcChannel(dictionary, null, null);
-                ChannelServices.RegisterChannel(chnnel, Type.GetType("Mono.Runtime") == null); // mono cannot secure an IpcChannel
+                channel = new IpcChannel(dictionary, null, null);
+                ChannelServices.RegisterChannel(channel, Type.GetType("Mono.Runtime") == null); // mono cannot secure an IpcChannel
 
                 string spChannel = "";
                 // The quotation application publishes its IPC port name under the current user's
@@ -57,7 +57,7 @@ namespace SpTools
             finally
             {
                 // The channel is registered for this call only, whatever way it ends.
-                if (chnnel != null) ChannelServices.UnregisterChannel(chnnel);
+                if (channel != null) ChannelServices.UnregisterChannel(channel);
             }
             return true;
         }
@@ -69,13 +69,13 @@ namespace SpTools
         public bool IsExcelActiveSheet()
         {
             bool retVal = false;
-            IpcChannel chnnel = null;
+            IpcChannel channel = null;
             try
             {
                 IDictionary dictionary = new Hashtable();
                 dictionary["name"] = "channel2" + DateTime.Now.ToString("yyyyMMddHHmmssfff");
-                chnnel = new IpcChannel(dictionary, null, null);
-                ChannelServices.RegisterChannel(chnnel, Type.GetType("Mono.Runtime") == null); // mono cannot secure an IpcChannel
+                channel = new IpcChannel(dictionary, null, null);
+                ChannelServices.RegisterChannel(channel, Type.GetType("Mono.Runtime") == null); // mono cannot secure an IpcChannel
 
                 string spChannel = "";
                 Microsoft.Win32.RegistryKey Key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey("Software\\Microsoft\\SuperProduct", true);
@@ -101,7 +101,7 @@ namespace SpTools
             }
             finally
             {
-                if (chnnel != null) ChannelServices.UnregisterChannel(chnnel);
+                if (channel != null) ChannelServices.UnregisterChannel(channel);
             }
             return retVal;
         }
