@@ -14,29 +14,7 @@ namespace DwgGrillTool
 		private SqlTransaction daSqlTransaction = null;
 		private SqlDataAdapter daSqlDataAdapter;
 		private string daErrorMessage = "";
-		private evDBConnectionError OnFireErrorProcedure = null;
-		public event evDBConnectionError FireErrorProcedure {
-			// Lock-free add: retries the combine until no other thread has swapped the delegate
-			// between the read and the CompareExchange.
-			add {
-				evDBConnectionError evDBConnectionError = this.OnFireErrorProcedure;
-				evDBConnectionError evDBConnectionError2;
-				do {
-					evDBConnectionError2 = evDBConnectionError;
-					evDBConnectionError value2 = (evDBConnectionError)Delegate.Combine (evDBConnectionError2, value);
-					evDBConnectionError = System.Threading.Interlocked.CompareExchange<evDBConnectionError> (ref this.OnFireErrorProcedure, value2, evDBConnectionError2);
-				} while (evDBConnectionError != evDBConnectionError2);
-			}
-			remove {
-				evDBConnectionError evDBConnectionError = this.OnFireErrorProcedure;
-				evDBConnectionError evDBConnectionError2;
-				do {
-					evDBConnectionError2 = evDBConnectionError;
-					evDBConnectionError value2 = (evDBConnectionError)Delegate.Remove (evDBConnectionError2, value);
-					evDBConnectionError = System.Threading.Interlocked.CompareExchange<evDBConnectionError> (ref this.OnFireErrorProcedure, value2, evDBConnectionError2);
-				} while (evDBConnectionError != evDBConnectionError2);
-			}
-		}
+		public event evDBConnectionError FireErrorProcedure;
 		/// <summary>
 		/// Reading the message also clears it, so a second read returns an empty string.
 		/// </summary>
@@ -69,8 +47,8 @@ namespace DwgGrillTool
 		}
 		private void DataAccessErrorLog (string pcCommand, string pcSource, string pcErrorMessage)
 		{
-			if (this.OnFireErrorProcedure != null) {
-				this.OnFireErrorProcedure (pcCommand, pcSource, pcErrorMessage);
+			if (this.FireErrorProcedure != null) {
+				this.FireErrorProcedure (pcCommand, pcSource, pcErrorMessage);
 			}
 		}
 		public bool Open ()
@@ -165,7 +143,7 @@ namespace DwgGrillTool
 				}
 			}
 			this.daErrorMessage = null;
-			this.OnFireErrorProcedure = null;
+			this.FireErrorProcedure = null;
 		}
 		public bool BeginTransaction ()
 		{

@@ -5,33 +5,7 @@ namespace RemoteObj
 {
     public class RemoteObject : MarshalByRefObject, IRemoteObject
     {
-        private Action<string> uploadFileHandlers;
-
-        public event Action<string> uploadFile
-        {
-            add
-            {
-                Action<string> current = this.uploadFileHandlers;
-                Action<string> expected;
-                do
-                {
-                    expected = current;
-                    Action<string> combined = (Action<string>)Delegate.Combine(expected, value);
-                    current = System.Threading.Interlocked.CompareExchange<Action<string>>(ref this.uploadFileHandlers, combined, expected);
-                } while (current != expected);
-            }
-            remove
-            {
-                Action<string> current = this.uploadFileHandlers;
-                Action<string> expected;
-                do
-                {
-                    expected = current;
-                    Action<string> combined = (Action<string>)Delegate.Remove(expected, value);
-                    current = System.Threading.Interlocked.CompareExchange<Action<string>>(ref this.uploadFileHandlers, combined, expected);
-                } while (current != expected);
-            }
-        }
+        public event Action<string> uploadFile;
 
         public override object InitializeLifetimeService()
         {
@@ -43,7 +17,7 @@ namespace RemoteObj
         public void UploadWinnerFile(string file)
         {
             //触发事件
-            if (this.uploadFileHandlers != null) this.uploadFileHandlers(file);
+            if (this.uploadFile != null) this.uploadFile(file);
         }
 
         #endregion
